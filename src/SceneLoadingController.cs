@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class SceneLoadingController : MonoBehaviour {
+    public GameObject loadingText;
+
+    private void InitLocalization()
+    {
+    }
+
+	/// <summary>
+	/// The scene indices here are build-settings indices: Landing and LevelSelect both go to 1,
+	/// GamePlay to 2.
+	/// </summary>
+	void Start () {
+        InitLocalization();
+
+        if (Helpers.CurrentScene == Scene.Landing)
+        {
+            Application.LoadLevel(1);
+        }
+        if (Helpers.CurrentScene == Scene.LevelSelect)
+        {
+            Application.LoadLevel(1);
+        }
+        if (Helpers.CurrentScene == Scene.GamePlay)
+        {
+	        Application.LoadLevel(2);
+        }
+	}
+
+    void Update()
+    {
+    }
+
+}
