@@ -235,8 +235,7 @@ public class Ball : MonoBehaviour {
             float scaleX = 0f;
             float scaleY = 0f;
 
-            // For any other grid dimension both scales stay 0, so the curve turns into a straight
-            // line.
+            // Each grid dimension has its own offsets.
             if (gridDimension == GameGridDimension.Grid6x6)
             {
                 scaleX = 7f;
@@ -247,7 +246,7 @@ public class Ball : MonoBehaviour {
                 scaleX = 10f;
                 scaleY = 1.5f;
             }
-            else if (gridDimension == GameGridDimension.Grid3x3)
+            else if (gridDimension == GameGridDimension.Grid4x4)
             {
                 scaleX = 10f;
                 scaleY = 3.5f;

@@ -393,7 +393,7 @@ public class Gameplay : MonoBehaviour {
 			};
 			AmazonIAP.initiateItemDataRequest(skuArray);
 		}
-		else if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+		else if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 		{	
 			
 			string[] skuArray = {
@@ -402,7 +402,7 @@ public class Gameplay : MonoBehaviour {
 			};
 		
 			// set it up ready to go
-			if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+			if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 			{
 				GoogleIAB.queryInventory(skuArray);
 			}
@@ -422,7 +422,7 @@ public class Gameplay : MonoBehaviour {
 		EtceteraAndroidManager.askForReviewDontAskAgainEvent += AskForReviewDontAskAgain;
 		
 		// Only used for Google IAP
-		if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+		if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 		{
 			GoogleIAB.init(GlobalSettings.GoogleIABKey);
 			
@@ -456,7 +456,7 @@ public class Gameplay : MonoBehaviour {
 		EtceteraAndroidManager.askForReviewDontAskAgainEvent -= AskForReviewDontAskAgain;
 		
 		// Only used for Google IAP
-		if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+		if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 		{
 			GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;
 			GoogleIABManager.queryInventoryFailedEvent -= queryInventoryFailedEvent;
@@ -978,7 +978,7 @@ public class Gameplay : MonoBehaviour {
 							"Internet connection required to get more freeze.", "OK");
 					} else {
 						ShowLoadingScreen();
-						if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+						if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 						{
 							GoogleIAB.purchaseProduct(GlobalSettings.IAPFreezePack20.ToLowerInvariant());
 						}
@@ -1006,7 +1006,7 @@ public class Gameplay : MonoBehaviour {
 							"Internet connection required to get more freeze.", "OK");
 					} else {
 						ShowLoadingScreen();
-						if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+						if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
 						{
 							GoogleIAB.purchaseProduct(GlobalSettings.IAPFreezePack5.ToLowerInvariant());
 						}

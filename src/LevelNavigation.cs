@@ -207,7 +207,7 @@ public class LevelNavigation : MonoBehaviour
     private void OnEnable()
     {
         AdHelper.RegisterEventHandlers();
-        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
         {            
             GoogleIAB.init(GlobalSettings.GoogleIABKey);
 
@@ -229,7 +229,7 @@ public class LevelNavigation : MonoBehaviour
     private void OnDisable()
     {
         AdHelper.DeregisterEventHandlers();
-        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
         {
             GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;
             GoogleIABManager.queryInventoryFailedEvent -= queryInventoryFailedEvent;
@@ -256,7 +256,7 @@ public class LevelNavigation : MonoBehaviour
         // Restores all managed in-app purchases for the current user.
         string[] productIdsLevelPacks = { skuLevelPack1, skuLevelPack2, skuLevelPack3, skuLevelPack4, GlobalSettings.IAPRemoveAdsID.ToLowerInvariant(),
             GlobalSettings.IAPFreezePack5.ToLowerInvariant(), GlobalSettings.IAPFreezePack20.ToLowerInvariant() };
-        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
         {
             GoogleIAB.queryInventory(productIdsLevelPacks);
         }
@@ -852,7 +852,7 @@ public class LevelNavigation : MonoBehaviour
                     ShowLoadingScreen();
 
                     purchaseProductId = GlobalSettings.IAPRemoveAdsID.ToLowerInvariant();
-                    if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+                    if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
                     {
                         GoogleIAB.purchaseProduct(purchaseProductId);
                     }
@@ -993,7 +993,7 @@ public class LevelNavigation : MonoBehaviour
 
         //Purchase Level Pack
         ShowLoadingScreen();
-        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE)
+        if (GlobalSettings.SelectedAndroidStore == AndroidStore.GOOGLE_PLAY)
         {
             GoogleIAB.purchaseProduct(purchaseProductId);
         }

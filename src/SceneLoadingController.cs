@@ -8,13 +8,13 @@ public class SceneLoadingController : MonoBehaviour {
     }
 
 	/// <summary>
-	/// The scene indices here are build-settings indices: Landing and LevelSelect both go to 1,
+	/// The scene indices here are build-settings indices: MainMenu and LevelSelect both go to 1,
 	/// GamePlay to 2.
 	/// </summary>
 	void Start () {
         InitLocalization();
 
-        if (Helpers.CurrentScene == Scene.Landing)
+        if (Helpers.CurrentScene == Scene.MainMenu)
         {
             Application.LoadLevel(1);
         }
