@@ -1,0 +1,259 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs, played through the host's scene builders and typed commands.
+/// </summary>
+public class Jobs
+{
+	// Pack 0 level 1 is solved in these seven moves: the ball then runs south, turns east and finishes.
+	static readonly string[] level1Solution =
+	{
+		"drag 12.5 -25 west", "drag 25 -37.5 west", "drag 12.5 -37.5 north", "drag 25 -25 south",
+		"drag 12.5 -25 east", "drag 12.5 -12.5 south", "drag 12.5 -25 south"
+	};
+
+	internal static void Play(params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			Host.Run(command);
+		}
+	}
+
+	internal static bool Shown(string name)
+	{
+		return Host.Find(name) != null;
+	}
+
+	internal static string Text(string name)
+	{
+		return Host.Find(name).GetComponent<TextMesh>().text;
+	}
+
+	internal static string MaterialOf(string name)
+	{
+		return Host.Find(name).renderer.sharedMaterial.name;
+	}
+
+	internal static GameObject[] Objects(string name)
+	{
+		return Engine.Objects.Where(o => o.name == name && o.transform.position.x > -200f).ToArray();
+	}
+
+	internal static void ToMenu()
+	{
+		Fresh.Player();
+		Host.Start();
+		Play("wait 3.1");
+	}
+
+	/// <summary>
+	/// A new player's first game: pack 0 level 1, with the how-to-play tip closed.
+	/// </summary>
+	internal static void ToFirstLevel()
+	{
+		ToMenu();
+		Play("tap mainMenuButtonLevelPack0", "wait 0.5", "tap levelMaster(Clone)", "wait 0.5", "tap 100 100");
+	}
+
+	internal static Vector3 Ball()
+	{
+		return Host.Find("ball2(Clone)").transform.position;
+	}
+
+	[Fact]
+	public void StartShowsTheSplashStartsTheServicesThenTheMenu()
+	{
+		Fresh.Player();
+		string printed = Fresh.Printed(() => { Host.Start(); Play("wait 2.9"); });
+
+		Assert.True(Shown("fendaRoSplash"));
+		Assert.Contains("Flurry: session started", printed);
+		Assert.Contains("Chartboost: started", printed);
+		Assert.Contains("Upsight: preload of main_menu_2", printed);
+		Assert.Contains("Upsight: app open", printed);
+		Assert.True(PlayerPrefs.HasKey("SC_LastRefreshDataDate"));
+		Play("wait 0.2");
+		Assert.False(Shown("fendaRoSplash"));
+		Assert.True(Shown("mainMenuButtonLevelPack0"));
+		Assert.Equal(Helpers.CAMPOSX_MAIN_MENU, Camera.main.transform.position.x);
+	}
+
+	[Fact]
+	public void MainMenuShowsPacksProgressAndSoundAndBackQuits()
+	{
+		ToMenu();
+
+		Assert.Equal("menuButtonMaterial", MaterialOf("mainMenuButtonLevelPack0"));
+		Assert.Equal("menuButtonLockedMaterial", MaterialOf("mainMenuButtonLevelPack1"));
+		Assert.Equal("menuButtonLockedMaterial", MaterialOf("mainMenuButtonLevelPack3"));
+		Assert.Equal("menuButtonMaterial", MaterialOf("mainMenuMultiballLevelPack0"));
+		Assert.Equal("0/40", Text("mainMenuButtonLevelPack0ProgressText"));
+		Assert.Equal("0/20", Text("mainMenuMultiballLevelPack0ProgressText"));
+		Play("tap mainMenuButtonSoundsToggle");
+		Assert.False(GlobalSettings.SOUND_ON);
+		Assert.Equal("mainMenuButtonSoundsToggleOffMaterial", MaterialOf("mainMenuButtonSoundsToggle"));
+		Play("tap mainMenuButtonSoundsToggle");
+		Assert.True(GlobalSettings.SOUND_ON);
+		Play("back");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void Pack0OpensItsTwoLevelPagesAndHomeReturns()
+	{
+		ToMenu();
+		Play("tap mainMenuButtonLevelPack0", "wait 0.5");
+
+		Assert.Equal(Helpers.CAMPOSX_LEVEL_SELECT, Camera.main.transform.position.x);
+		Assert.Equal("Beginner", Text("levelNavigationTitleText"));
+		Assert.Equal("0 / 120", Text("starsAcquiredCountText"));
+		GameObject[] buttons = Objects("levelMaster(Clone)");
+		GameObject[] numbers = Objects("levelNumberMaster(Clone)");
+		Assert.Equal(20, buttons.Length);
+		Assert.StartsWith("levelMaster", buttons[0].renderer.sharedMaterial.name);
+		Assert.Equal("1", numbers[0].GetComponent<TextMesh>().text);
+		Assert.All(buttons.Skip(1), b => Assert.Equal("padlockLevelMaterial", b.renderer.sharedMaterial.name));
+		Assert.True(Shown("buttonPageNext"));
+		Assert.False(Shown("buttonPagePrevious"));
+
+		Play("tap buttonPageNext");
+		Assert.True(Shown("buttonPagePrevious"));
+		Assert.Equal("pageIndicatorOnMaterial", MaterialOf("buttonPageIndicator2"));
+		Assert.Equal("padlockLevelMaterial", buttons[0].renderer.sharedMaterial.name);
+		Assert.Equal("", numbers[0].GetComponent<TextMesh>().text);
+
+		Play("tap buttonHome", "wait 0.2");
+		Assert.Equal(Helpers.CAMPOSX_MAIN_MENU, Camera.main.transform.position.x);
+	}
+
+	[Fact]
+	public void LockedPackAsksTheStoreAndOpensOnlyWhenBought()
+	{
+		ToMenu();
+		string printed = Fresh.Printed(() => Play("tap mainMenuButtonLevelPack1", "wait 0.2"));
+
+		Assert.Contains("purchase of umiaplevelpack1 asked", printed);
+		Assert.Contains("ALERT: Purchase Failed", printed);
+		Assert.StartsWith("menuButtonLockedMaterial", MaterialOf("mainMenuButtonLevelPack1"));
+		Assert.Equal(Helpers.CAMPOSX_MAIN_MENU, Camera.main.transform.position.x);
+
+		GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = "umiaplevelpack1", purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+		Assert.Equal("menuButtonMaterial", MaterialOf("mainMenuButtonLevelPack1"));
+		Play("tap mainMenuButtonLevelPack1", "wait 0.2");
+		Assert.Equal("Medium", Text("levelNavigationTitleText"));
+	}
+
+	[Fact]
+	public void SolvingLevel1WinsSavesTheScoreAndUnlocksLevel2()
+	{
+		ToFirstLevel();
+		Play(level1Solution);
+		Assert.Equal("7", Text("movesNumberText"));
+		// The clear run fast-forwards: the ball finishes before its 7 s countdown would have ended.
+		Play("wait 5");
+
+		Assert.True(Shown("popupLevelCompleted"));
+		Assert.Equal("Solved in 7 moves", Text("popupLevelCompletedMovesTakenText"));
+		Score score = PlayerScore.GetScore(0, 1);
+		Assert.Equal(7, score.MovesTaken);
+		Assert.Equal(3, score.StarRating);
+		Assert.Equal(2, GlobalSettings.MaxLevelUnlockedByPackId(0));
+		Play("tap popupLevelCompletedButtonNext", "wait 0.5");
+		Assert.Equal("2", Text("levelNumberText"));
+	}
+
+	[Fact]
+	public void BallMeetingAnEmptyCellCrashesIntoGameOver()
+	{
+		ToFirstLevel();
+		Play("wait 16");
+		Assert.True(Shown("ball2(Clone)"));
+
+		Play("wait 1");
+		Assert.False(Shown("ball2(Clone)"));
+		Assert.False(Shown("popupGameOver"));
+		Play("wait 2");
+		Assert.True(Shown("popupGameOver"));
+		Play("tap popupGameOverButtonRetry", "wait 0.5");
+		Assert.True(Shown("ball2(Clone)"));
+	}
+
+	[Fact]
+	public void PauseHoldsTheBallUntilResume()
+	{
+		ToFirstLevel();
+		Play("back");
+		Assert.True(Shown("popupPaused"));
+		Play("wait 10");
+		Assert.Equal(0f, Ball().y);
+
+		Play("tap popupPausedButtonResume");
+		Assert.False(Shown("popupPaused"));
+		Play("wait 8");
+		Assert.True(Ball().y < 0f);
+	}
+
+	[Fact]
+	public void HoldingFastForwardStartsTheBallAtOnceAndFast()
+	{
+		ToFirstLevel();
+		Play("hold buttonFastForward 1.5");
+
+		Assert.False(Shown("ball2(Clone)"));
+	}
+
+	[Fact]
+	public void BallFreezeUsesOneAndHoldsTheBall()
+	{
+		ToFirstLevel();
+		Play("wait 8");
+		float rolling = Ball().y;
+		Assert.True(rolling < 0f);
+
+		Play("tap buttonFreeze");
+		Assert.Equal(5, GlobalSettings.NUMBER_OF_BALL_FREEZES);
+		Assert.Equal("[5]", Text("buttonFreezeTextRemaining"));
+		Play("wait 5");
+		Assert.Equal(rolling, Ball().y, 2);
+		Play("wait 3");
+		Assert.True(Ball().y < rolling - 0.5f);
+	}
+
+	[Fact]
+	public void FirstGameShowsHowToPlayAndHoldsTheCountdown()
+	{
+		ToMenu();
+		Play("tap mainMenuButtonLevelPack0", "wait 0.5", "tap levelMaster(Clone)", "wait 0.5");
+
+		Assert.True(Shown("popupHowToPlayTip"));
+		Play("wait 10");
+		Assert.Equal(0f, Ball().y);
+		Play("tap 100 100");
+		Assert.False(Shown("popupHowToPlayTip"));
+		Assert.True(GlobalSettings.HasShownHowToPlayTip());
+	}
+
+	[Fact]
+	public void MultiBallLevelNeedsBothBallsAtTheFinish()
+	{
+		ToMenu();
+		Play("tap mainMenuMultiballLevelPack0", "wait 0.5", "tap levelMaster(Clone)", "wait 0.5", "tap 100 100");
+		Assert.Equal(2, Objects("ball2(Clone)").Length);
+
+		// The east ball's run to the finish, first; it rolls there at once.
+		Play("drag 25 -12.5 west", "drag 25 -25 north", "drag 25 -12.5 east", "drag 25 0 south",
+			"drag 37.5 -25 west", "drag 37.5 -12.5 south", "drag 25 -12.5 east", "wait 3");
+		Ball[] balls = Objects("ball2(Clone)").Select(o => o.GetComponent<Ball>()).ToArray();
+		Assert.Equal(1, balls.Count(b => b.GetHasReachedFinish()));
+		Assert.False(Shown("popupLevelCompleted"));
+
+		// Then the north ball's run, which ends touching the finished ball.
+		Play("drag 37.5 -12.5 west", "drag 37.5 -25 north", "drag 12.5 -25 west", "drag 12.5 -37.5 north",
+			"drag 37.5 -37.5 north", "wait 4");
+		Assert.All(balls, b => Assert.True(b.GetHasReachedFinish()));
+		Assert.True(Shown("popupLevelCompleted"));
+	}
+}
