@@ -657,6 +657,12 @@ public class Gameplay : MonoBehaviour {
 				FlashPointingHand();
 			}
 			
+			// Out of freezes with no prices known: open the buy popup now.
+			if (this.showBuyBallFreezePopup) {
+				this.showBuyBallFreezePopup = false;
+				SetMenuMode(MenuMode.BuyBallFreeze);
+			}
+			
 			// Don't do any of this stuff when the popup is paused.
 			if (this.selectedMenuMode == MenuMode.None || this.selectedMenuMode == MenuMode.Freeze) {
 				

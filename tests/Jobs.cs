@@ -256,4 +256,21 @@ public class Jobs
 		Assert.All(balls, b => Assert.True(b.GetHasReachedFinish()));
 		Assert.True(Shown("popupLevelCompleted"));
 	}
+
+	[Fact]
+	public void OutOfFreezesWithNoPricesOpensTheBuyPopupAndItsCloseLetsTheBallRoll()
+	{
+		ToFirstLevel();
+		GlobalSettings.NUMBER_OF_BALL_FREEZES = 0;
+		GlobalSettings.DisableBallFreezeRateOffer();
+		Play("wait 8", "tap buttonFreeze", "wait 0.1");
+
+		Assert.True(Shown("popupBuyBallFreeze"));
+		float held = Ball().y;
+		Play("wait 1");
+		Assert.Equal(held, Ball().y);
+		Play("tap popupBuyBallFreezeCloseButton", "wait 1");
+		Assert.False(Shown("popupBuyBallFreeze"));
+		Assert.True(Ball().y < held);
+	}
 }
