@@ -42,11 +42,25 @@ public class Jobs
 		return Engine.Objects.Where(o => o.name == name && o.transform.position.x > -200f).ToArray();
 	}
 
-	internal static void ToMenu()
+	internal static void ToMenu(System.Action arrange = null)
 	{
 		Fresh.Player();
+		if (arrange != null)
+		{
+			arrange();
+		}
 		Host.Start();
 		Play("wait 3.1");
+	}
+
+	/// <summary>
+	/// From the menu, through pack 0's level page, into level n.
+	/// </summary>
+	static void TapLevel(int n)
+	{
+		Play("tap mainMenuButtonLevelPack0", "wait 0.5");
+		Vector3 button = Objects("levelMaster(Clone)")[n - 1].transform.position;
+		Play(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", button.x, button.y), "wait 0.5");
 	}
 
 	/// <summary>
@@ -272,5 +286,131 @@ public class Jobs
 		Play("tap popupBuyBallFreezeCloseButton", "wait 1");
 		Assert.False(Shown("popupBuyBallFreeze"));
 		Assert.True(Ball().y < held);
+	}
+
+	[Fact]
+	public void ThreeStarsOnEveryLevelOfAPackFreeTheNextWithAMessage()
+	{
+		string printed = Fresh.Printed(() => ToMenu(() => PlayerPrefs.SetString("PlayerScoresPack0",
+			string.Join("|", Enumerable.Range(1, 40).Select(l => "lp=0,l=" + l + ",m=1,sr=3")))));
+
+		Assert.Contains("ALERT: Congratulations!", printed);
+		Assert.Equal("menuButtonMaterial", MaterialOf("mainMenuButtonLevelPack1"));
+		Assert.StartsWith("menuButtonLocked", MaterialOf("mainMenuButtonLevelPack2"));
+	}
+
+	[Fact]
+	public void TipsShowAtTheirLevelsAndAFixedTileRefusesToMove()
+	{
+		ToMenu(() =>
+		{
+			GlobalSettings.DisableHowToPlayTip();
+			PlayerPrefs.SetInt("Pack0PlayerLevelMax", 11);
+		});
+		TapLevel(4);
+		Assert.True(Shown("popupBallFreezeTip"));
+		Play("tap 100 100", "drag 0 -37.5 east");
+		Assert.True(Shown("popupFixedTilesTip"));
+		Assert.Single(Objects("TILE_18"), t => t.transform.position.y == -37.5f && t.transform.position.x == 0f);
+
+		Play("tap 100 100", "back", "tap popupPausedButtonMainMenu", "wait 0.5");
+		TapLevel(5);
+		Assert.True(Shown("popupMoveTileWithBallTip"));
+		Play("tap 100 100", "back", "tap popupPausedButtonMainMenu", "wait 0.5");
+		TapLevel(11);
+		Assert.True(Shown("popupFastForwardTip"));
+	}
+
+	[Fact]
+	public void OutOfFreezesTheRateOfferGivesFiveAndWithoutNetworkAnAlert()
+	{
+		ToFirstLevel();
+		GlobalSettings.NUMBER_OF_BALL_FREEZES = 0;
+		string printed = Fresh.Printed(() => Play("tap buttonFreeze"));
+		Assert.Contains("REVIEW PROMPT: RATE APP", printed);
+		Play("rate");
+		Assert.Equal(5, GlobalSettings.NUMBER_OF_BALL_FREEZES);
+		Assert.Equal("[5]", Text("buttonFreezeTextRemaining"));
+
+		GlobalSettings.NUMBER_OF_BALL_FREEZES = 0;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		printed = Fresh.Printed(() => Play("tap buttonFreeze"));
+		Assert.Contains("ALERT: Ball Freeze: Out of freezes.", printed);
+		Play("ok", "wait 8");
+		Assert.True(Ball().y < 0f);
+	}
+
+	[Fact]
+	public void FreezePacksAskTheStoreAndOnlyABoughtPackAddsFreezes()
+	{
+		ToFirstLevel();
+		GlobalSettings.NUMBER_OF_BALL_FREEZES = 0;
+		GlobalSettings.FREEZE_PACK_5_PRICE = "$0.99";
+		GlobalSettings.FREEZE_PACK_20_PRICE = "$2.99";
+		GlobalSettings.DisableBallFreezeRateOffer();
+		Play("tap buttonFreeze");
+		Assert.True(Shown("popupBuyBallFreeze"));
+
+		string printed = Fresh.Printed(() => Play("tap popupBuyBallFreeze5Button"));
+		Assert.Contains("purchase of umiapfreezepack5 asked", printed);
+		Assert.Contains("ALERT: Purchase Failed", printed);
+		Assert.Equal(0, GlobalSettings.NUMBER_OF_BALL_FREEZES);
+
+		GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = "umiapfreezepack5" });
+		Assert.Equal(5, GlobalSettings.NUMBER_OF_BALL_FREEZES);
+		Assert.False(Shown("popupBuyBallFreeze"));
+	}
+
+	[Fact]
+	public void MenuPurchasesRemoveAdsRestoreAndTheAmazonStore()
+	{
+		ToMenu();
+		string printed = Fresh.Printed(() => Play("tap mainMenuButtonRemoveAds", "wait 0.2"));
+		Assert.Contains("purchase of umiapremoveads asked", printed);
+		Assert.False(GlobalSettings.HasRemovedAds());
+		GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = "umiapremoveads" });
+		Assert.True(GlobalSettings.HasRemovedAds());
+		Assert.False(Shown("mainMenuButtonRemoveAds"));
+
+		printed = Fresh.Printed(() => Play("tap mainMenuButtonRestorePurchases", "wait 0.2"));
+		Assert.Contains("Google Play billing: inventory asked", printed);
+		Assert.Contains("ALERT: Purchases Restored", printed);
+
+		GlobalSettings.SelectedAndroidStore = AndroidStore.AMAZON;
+		try
+		{
+			ToMenu();
+			printed = Fresh.Printed(() => Play("tap mainMenuButtonLevelPack1", "wait 0.2"));
+			Assert.Contains("Amazon store: purchase of umiaplevelpack1 asked", printed);
+			Assert.DoesNotContain("Google Play", printed);
+			AmazonIAPManager.purchaseSuccessful(new AmazonReceipt { sku = "umiaplevelpack1" });
+			Assert.Equal("menuButtonMaterial", MaterialOf("mainMenuButtonLevelPack1"));
+		}
+		finally
+		{
+			Rules.EmptyWorld();
+			GlobalSettings.SelectedAndroidStore = AndroidStore.GOOGLE_PLAY;
+		}
+	}
+
+	[Fact]
+	public void ReturningPlayersGetTheBannerAndInterstitialsOnTheMenuAndAfterAWin()
+	{
+		Rules.EmptyWorld();
+		Engine.Frame(1000f);
+		string printed = Fresh.Printed(() => ToMenu(() =>
+		{
+			GlobalSettings.SetIsNotFirstTimePlayer();
+			PlayerPrefs.SetInt("SC_IntervalBetweenAdsSecs", 5);
+		}));
+		Assert.Contains("AdMob: banner shown", printed);
+		Assert.Contains("Upsight: content request for main_menu_2", printed);
+		Assert.Contains("AD shown", printed);
+
+		Play("tap mainMenuButtonLevelPack0", "wait 0.5", "tap levelMaster(Clone)", "wait 0.5", "tap 100 100");
+		Play(level1Solution);
+		printed = Fresh.Printed(() => Play("wait 5"));
+		Assert.Contains("Upsight: content request for level_complete_menu_2", printed);
+		Assert.Contains("AD shown", printed);
 	}
 }
