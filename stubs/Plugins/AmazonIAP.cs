@@ -47,19 +47,13 @@ public static class AmazonIAP
 /// </summary>
 public static class AmazonIAPManager
 {
+	// The game listens to every event; those the stand-in never has cause to raise are left unraised.
+#pragma warning disable 0067
 	public static event Action itemDataRequestFailedEvent;
 	public static event Action<List<string>, List<AmazonItem>> itemDataRequestFinishedEvent;
 	public static event Action<string> purchaseFailedEvent;
 	public static event Action<AmazonReceipt> purchaseSuccessfulEvent;
 	public static event Action<List<string>, List<AmazonReceipt>> purchaseUpdatesRequestSuccessfulEvent;
-
-	public static void itemDataRequestFailed()
-	{
-		if (itemDataRequestFailedEvent != null)
-		{
-			itemDataRequestFailedEvent();
-		}
-	}
 
 	public static void itemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> availableItems)
 	{
@@ -82,14 +76,6 @@ public static class AmazonIAPManager
 		if (purchaseSuccessfulEvent != null)
 		{
 			purchaseSuccessfulEvent(receipt);
-		}
-	}
-
-	public static void purchaseUpdatesRequestSuccessful(List<string> revokedSkus, List<AmazonReceipt> receipts)
-	{
-		if (purchaseUpdatesRequestSuccessfulEvent != null)
-		{
-			purchaseUpdatesRequestSuccessfulEvent(revokedSkus, receipts);
 		}
 	}
 }

@@ -32,6 +32,8 @@ public static class EtceteraAndroidManager
 	internal static string openAlertButton;
 	internal static bool reviewOpen;
 
+	// The game listens to every event; those the stand-in never has cause to raise are left unraised.
+#pragma warning disable 0067
 	public static event Action<string> alertButtonClickedEvent;
 	public static event Action alertCancelledEvent;
 	public static event Action askForReviewWillOpenMarketEvent;

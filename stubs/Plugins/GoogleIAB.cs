@@ -56,6 +56,8 @@ public static class GoogleIAB
 /// </summary>
 public static class GoogleIABManager
 {
+	// The game listens to every event; those the stand-in never has cause to raise are left unraised.
+#pragma warning disable 0067
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
@@ -68,14 +70,6 @@ public static class GoogleIABManager
 		if (queryInventorySucceededEvent != null)
 		{
 			queryInventorySucceededEvent(purchases, skus);
-		}
-	}
-
-	public static void queryInventoryFailed(string error)
-	{
-		if (queryInventoryFailedEvent != null)
-		{
-			queryInventoryFailedEvent(error);
 		}
 	}
 
@@ -94,14 +88,6 @@ public static class GoogleIABManager
 		if (purchaseFailedEvent != null)
 		{
 			purchaseFailedEvent(error);
-		}
-	}
-
-	public static void consumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if (consumePurchaseSucceededEvent != null)
-		{
-			consumePurchaseSucceededEvent(purchase);
 		}
 	}
 

@@ -48,25 +48,11 @@ public static class Upsight
 /// </summary>
 public static class UpsightManager
 {
+	// The game listens to every event; those the stand-in never has cause to raise are left unraised.
+#pragma warning disable 0067
 	public static event Action<string> contentDidDisplayEvent;
 	public static event Action<string, string> contentDismissedEvent;
 	public static event Action<string, string> contentRequestFailedEvent;
-
-	public static void contentDidDisplay(string placementId)
-	{
-		if (contentDidDisplayEvent != null)
-		{
-			contentDidDisplayEvent(placementId);
-		}
-	}
-
-	public static void contentDismissed(string placementId, string dismissType)
-	{
-		if (contentDismissedEvent != null)
-		{
-			contentDismissedEvent(placementId, dismissType);
-		}
-	}
 
 	public static void contentRequestFailed(string placementId, string error)
 	{

@@ -392,7 +392,6 @@ namespace UnityEngine
 	{
 		public Camera()
 		{
-			orthographic = true;
 			orthographicSize = 5f;
 			nearClipPlane = 0.3f;
 		}
@@ -406,7 +405,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; }
 		public float nearClipPlane { get; set; }
 		public int pixelWidth { get { return Screen.width; } }
