@@ -196,6 +196,20 @@ public class Jobs
 	}
 
 	[Fact]
+	public void BallRollingOffTheBoardCrashes()
+	{
+		ToFirstLevel();
+		// These moves send the ball down column 0 and out past the south edge.
+		Play("drag 12.5 -25 west", "drag 25 -25 west", "drag 37.5 -25 west", "drag 12.5 -25 south", "drag 25 -25 west",
+			"drag 25 -37.5 north", "drag 12.5 -37.5 east", "drag 0 -37.5 east", "drag 0 -25 south", "drag 12.5 -25 west");
+		string printed = Fresh.Printed(() => Play("wait 30"));
+
+		Assert.Contains("IndexOutOfRangeException in Gameplay.Update", printed);
+		Assert.Contains("ballExplosionEmitter emits", printed);
+		Assert.True(Shown("popupGameOver"));
+	}
+
+	[Fact]
 	public void PauseHoldsTheBallUntilResume()
 	{
 		ToFirstLevel();
