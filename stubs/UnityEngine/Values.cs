@@ -25,11 +25,6 @@ namespace UnityEngine
 		{
 			return new Vector3(v.x, v.y, 0f);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Vector3
