@@ -1774,10 +1774,9 @@ public class Gameplay : MonoBehaviour {
 	
 	// Let the tiles do what tehy should when the ball enters them.
 	private void OnBallEnteredNewTile(Ball balll, int tileXPos, int tileYPos) {
-		// Check if the index is falling back into level not in use
-		// there is a artificial row and column of -1 tiles added to the level for row
-		// or column ball gets onto at the edges of gameboard.
-		int tileEnteredType = currentLevel[tileYPos, tileXPos];
+		// Check if the index is falling back into level not in use:
+		// a ball past the gameboard's south or east edge is read as on a -1 tile.
+		int tileEnteredType = (tileYPos < currentLevel.GetLength(0) && tileXPos < currentLevel.GetLength(1)) ? currentLevel[tileYPos, tileXPos] : -1;
 		
 		// off of gameboard onto artificial -1 tile
 		if (tileEnteredType == -1) {
@@ -2036,22 +2035,20 @@ public class Gameplay : MonoBehaviour {
 					float xIndex = (int) ((tempDragPos.x + (tileWidth / 2)) / tileWidth);
 					float yIndex = (int) ((tempDragPos.y - (tileHeight / 2)) / -tileHeight);
 		
-					if (tiles.GetLength(0) > xIndex && tiles.GetLength(1) > yIndex) {
-						// fail
-						if (tiles[(int) xIndex, (int) yIndex] == null) {
-							// Don't play the click sound all the time while in this tip mode
-							if (this.selectedMenuMode != MenuMode.FixedTilesTip) {
-								soundErrorIgnore = false;
-							}
+					// fail: the backtrack cell is off the board or empty too
+					if (tiles.GetLength(0) <= xIndex || tiles.GetLength(1) <= yIndex || tiles[(int) xIndex, (int) yIndex] == null) {
+						// Don't play the click sound all the time while in this tip mode
+						if (this.selectedMenuMode != MenuMode.FixedTilesTip) {
+							soundErrorIgnore = false;
+						}
 
-							return;
-						}
-						// use the adjusted drag position
-						else {
-							startDragTileX = (int) xIndex;
-							startDragTileY = (int) yIndex;
-							startDragPos = tempDragPos;
-						}
+						return;
+					}
+					// use the adjusted drag position
+					else {
+						startDragTileX = (int) xIndex;
+						startDragTileY = (int) yIndex;
+						startDragPos = tempDragPos;
 					}
 				}
 				

@@ -164,6 +164,8 @@ public class Jobs
 	public void SolvingLevel1WinsSavesTheScoreAndUnlocksLevel2()
 	{
 		ToFirstLevel();
+		// A drag from the empty cell at the south edge has no tile behind it to pull, and moves nothing.
+		Assert.DoesNotContain("Exception", Fresh.Printed(() => Play("drag 12.5 -42 north")));
 		Play(level1Solution);
 		Assert.Equal("7", Text("movesNumberText"));
 		// The clear run fast-forwards: the ball finishes before its 7 s countdown would have ended.
@@ -204,7 +206,7 @@ public class Jobs
 			"drag 25 -37.5 north", "drag 12.5 -37.5 east", "drag 0 -37.5 east", "drag 0 -25 south", "drag 12.5 -25 west");
 		string printed = Fresh.Printed(() => Play("wait 30"));
 
-		Assert.Contains("IndexOutOfRangeException in Gameplay.Update", printed);
+		Assert.DoesNotContain("Exception", printed);
 		Assert.Contains("ballExplosionEmitter emits", printed);
 		Assert.True(Shown("popupGameOver"));
 	}
