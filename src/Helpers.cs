@@ -218,7 +218,7 @@ public class Helpers
 		{
 			return ScreenAspectRatio.ASPECT_2_3_i4;
 		}	
-		return ScreenAspectRatio.ASPECT_9_16_i5;
+		return ScreenAspectRatio.ASPECT_3_4_iPad;
 	}
 	
 	public static bool IsIpad()

@@ -238,4 +238,15 @@ public class Rules
 		ball.soundFinish = sound;
 		return ball;
 	}
+
+	[Fact]
+	public void AspectRatioGoesByTheShortToLongSide()
+	{
+		Screen.width = 1024;
+		Screen.height = 768;
+		Assert.Equal(Helpers.ScreenAspectRatio.ASPECT_3_4_iPad, Helpers.GetAspectRatio());
+		Screen.width = 640;
+		Screen.height = 1136;
+		Assert.Equal(Helpers.ScreenAspectRatio.ASPECT_9_16_i5, Helpers.GetAspectRatio());
+	}
 }
