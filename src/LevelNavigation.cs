@@ -679,8 +679,8 @@ public class LevelNavigation : MonoBehaviour
         if (GlobalSettings.SelectedLevelPackTotalLevels() > 20) {
             Helpers.ShowItem(buttonPageIndicator1.transform);
             Helpers.ShowItem(buttonPageIndicator2.transform);
-            currentLevelSelectPage = Mathf.FloorToInt(GlobalSettings.PLAYER_LEVEL_MAX / 20) + 1;                
-            if (GlobalSettings.PLAYER_LEVEL_MAX >= GlobalSettings.SelectedLevelPackTotalLevels()) {
+            currentLevelSelectPage = Mathf.FloorToInt((GlobalSettings.PLAYER_LEVEL_MAX - 1) / 20) + 1;                
+            if (GlobalSettings.PLAYER_LEVEL_MAX > GlobalSettings.SelectedLevelPackTotalLevels()) {
                 currentLevelSelectPage -= 1;
             }
             if (currentLevelSelectPage > 1) {
@@ -811,7 +811,7 @@ public class LevelNavigation : MonoBehaviour
                 buttonPageIndicator2.renderer.sharedMaterial = pageIndicatorOnMaterial;
                 CreateLevelSelectButtonsAndTotalStarsAcquired();
             } else if (Helpers.CheckButtonHit(buttonPagePrevious.transform) || Helpers.CheckButtonHit(buttonPageIndicator1.transform)) {
-                ButtonClick(buttonPageNext);
+                ButtonClick(buttonPagePrevious);
                 currentLevelSelectPage = 1;
                 Helpers.HideItem(buttonPagePrevious.transform);
                 Helpers.ShowItem(buttonPageNext.transform);
