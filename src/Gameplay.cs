@@ -682,8 +682,8 @@ public class Gameplay : MonoBehaviour {
 					bool ballsAtFinish = true;
 					
 					// Check if all the balls are at the finish waypoint yet.
-					foreach (Ball balll in balls) {
-						if (!balll.GetHasReachedFinish()){
+					foreach (Ball ball in balls) {
+						if (!ball.GetHasReachedFinish()){
 							ballsAtFinish = false;
 						}
 					}
@@ -697,17 +697,17 @@ public class Gameplay : MonoBehaviour {
 				if (this.ballAtFinishPosition == false) {
 					
 					// Stop here if a ball has already crashed.
-					foreach (Ball balll in balls) {
-						if (balll.GetHasCrashed()) {
+					foreach (Ball ball in balls) {
+						if (ball.GetHasCrashed()) {
 							return;
 						}
 					}
 					
 					// Check the balls for collisions.
-					foreach (Ball balll in balls) {
-						if (balll.GetHasCollided()) {
+					foreach (Ball ball in balls) {
+						if (ball.GetHasCollided()) {
 							// Ball hit another ball.
-							OnBallCrash(balll);
+							OnBallCrash(ball);
 						}
 					}
 					
@@ -784,8 +784,8 @@ public class Gameplay : MonoBehaviour {
 		else {
 			// check if any of the balls have a clear run to finish
 			// if so then set them all to the fast forward state
-			foreach (Ball balll in balls) {
-				if (balll.GetHasReachedFinish() == false && balll.hasClearPathToFinish) {
+			foreach (Ball ball in balls) {
+				if (ball.GetHasReachedFinish() == false && ball.hasClearPathToFinish) {
 					playSound = false;
 					break;
 				}
@@ -813,8 +813,8 @@ public class Gameplay : MonoBehaviour {
 		this.ballStartDelay = 0.0f;
 		
 		// Set the ball speed.
-		foreach (Ball balll in balls) {
-			balll.SetRollSpeed(GlobalSettings.ROLL_SPEED_FAST);
+		foreach (Ball ball in balls) {
+			ball.SetRollSpeed(GlobalSettings.ROLL_SPEED_FAST);
 		}
 		buttonFastForward.renderer.material.color = GlobalSettings.BUTTON_RELEASED_COLOR;
 	}
@@ -1105,19 +1105,19 @@ public class Gameplay : MonoBehaviour {
 			}
 			else {
 				// Set the balls back to the original speeds
-				foreach (Ball balll in balls) {
-					if (balll.hasClearPathToFinish) {
-						balll.SetRollSpeed(GlobalSettings.ROLL_SPEED_FAST);
+				foreach (Ball ball in balls) {
+					if (ball.hasClearPathToFinish) {
+						ball.SetRollSpeed(GlobalSettings.ROLL_SPEED_FAST);
 					}
 					else {
-						balll.SetRollSpeed(ballRollSpeed);
+						ball.SetRollSpeed(ballRollSpeed);
 					}
 				}
 			}
 			
 			bool anyBallRolling = false;
-			foreach (Ball balll in balls) {
-				if (balll.IsRolling()) {
+			foreach (Ball ball in balls) {
+				if (ball.IsRolling()) {
 					anyBallRolling = true;
 					break;
 				}
@@ -1530,37 +1530,37 @@ public class Gameplay : MonoBehaviour {
 	private void UpdateBall() {
 		int arrayIndex = 0;
 		
-		foreach (Ball balll in balls) {
+		foreach (Ball ball in balls) {
 			// Find current ball position
-			Vector2 ballTilePos = GetCurrentBallTileIndex(balll);
-			balll.prevBallTileXPos = (int) ballTilePos.x; 
-			balll.prevBallTileYPos = (int) ballTilePos.y;
-			if (!balll.IsRolling() && !balll.GetHasReachedFinish()) {
-				balll.ballStartTimer += Time.deltaTime;
-				if (balll.ballStartTimer > this.ballStartDelay) {
+			Vector2 ballTilePos = GetCurrentBallTileIndex(ball);
+			ball.prevBallTileXPos = (int) ballTilePos.x; 
+			ball.prevBallTileYPos = (int) ballTilePos.y;
+			if (!ball.IsRolling() && !ball.GetHasReachedFinish()) {
+				ball.ballStartTimer += Time.deltaTime;
+				if (ball.ballStartTimer > this.ballStartDelay) {
 					// Get the row type based on the current ball position and convert it to an index to the tileObjects array
-					int currentTileTypeIndex = currentLevel[balll.prevBallTileYPos, balll.prevBallTileXPos];
+					int currentTileTypeIndex = currentLevel[ball.prevBallTileYPos, ball.prevBallTileXPos];
 					// Get the tile based on the tileID.
 					Tile currentTile = tileObjects[currentTileTypeIndex];
 					
-					balll.StartRolling();
+					ball.StartRolling();
 					
 					// Get the tile position in world space based on the index.
-					Vector3 tileWorldPos = GetTileWorldPosFromIndex(balll.prevBallTileXPos, balll.prevBallTileYPos);
+					Vector3 tileWorldPos = GetTileWorldPosFromIndex(ball.prevBallTileXPos, ball.prevBallTileYPos);
 			
 					// Set the first waypoint
-					Vector3 nextWaypoint = currentTile.GetNextWaypoint(balll.GetRollDirection(), tileWorldPos, tileWidth, tileHeight);
+					Vector3 nextWaypoint = currentTile.GetNextWaypoint(ball.GetRollDirection(), tileWorldPos, tileWidth, tileHeight);
 					// Keep the z axis back offset to make sure ball renders items on the tiles
-					nextWaypoint.z = balll.GetPosition().z;
-					balll.SetNextWaypoint(nextWaypoint, currentTile.IsCurvedTile(), gameGridDimension);
+					nextWaypoint.z = ball.GetPosition().z;
+					ball.SetNextWaypoint(nextWaypoint, currentTile.IsCurvedTile(), gameGridDimension);
 					
 					// Don't play the ball start up sound the same time as the finish crash
-					if (!balll.GetHasReachedFinish() && this.selectedMenuMode != MenuMode.Freeze) {
+					if (!ball.GetHasReachedFinish() && this.selectedMenuMode != MenuMode.Freeze) {
 						Helpers.PlaySound(soundBallRoll.audio);
 					}
 					
 					if (currentTile.IsFinishTile()) {
-						balll.SetIsOnFinishTile(true);
+						ball.SetIsOnFinishTile(true);
 					}
 					
 					// Reset the counter display.
@@ -1569,7 +1569,7 @@ public class Gameplay : MonoBehaviour {
 				else
 				{
 					// Display the countdown per ball
-					if ((int) Mathf.Floor(balll.ballStartTimer) != balll.prevBallStartCountDownCheck) {
+					if ((int) Mathf.Floor(ball.ballStartTimer) != ball.prevBallStartCountDownCheck) {
 						// Show the go sign when the counter is at zero
 						if (showGoMessage) {
 							Helpers.ShowItem(goText.transform);
@@ -1583,31 +1583,31 @@ public class Gameplay : MonoBehaviour {
 						}
 						
 						// Keep track of the updates so we only change the counter text when needed.
-						balll.prevBallStartCountDownCheck = (int) Mathf.Floor(balll.ballStartTimer);
+						ball.prevBallStartCountDownCheck = (int) Mathf.Floor(ball.ballStartTimer);
 						
 						Helpers.PlaySound(soundClockTick.audio);
 						
 						startCountDownTexts[arrayIndex].GetComponent<TextMesh>().text = 
-							(ballStartDelay - (int) balll.ballStartTimer).ToString();
+							(ballStartDelay - (int) ball.ballStartTimer).ToString();
 					}
 				}
 			}
 			
-			if (this.selectedMenuMode != MenuMode.Freeze || balll.hasClearPathToFinish) {
-				balll.UpdateBall();
+			if (this.selectedMenuMode != MenuMode.Freeze || ball.hasClearPathToFinish) {
+				ball.UpdateBall();
 			}
 			
 			// Update the current ball index.
-			Vector2 updatedBallTilePos = GetCurrentBallTileIndex(balll);
-			balll.currentBallTileXPos = (int) updatedBallTilePos.x; 
-			balll.currentBallTileYPos = (int) updatedBallTilePos.y;
+			Vector2 updatedBallTilePos = GetCurrentBallTileIndex(ball);
+			ball.currentBallTileXPos = (int) updatedBallTilePos.x; 
+			ball.currentBallTileYPos = (int) updatedBallTilePos.y;
 			
 			// new tile found?
-			if (balll.currentBallTileXPos != balll.prevBallTileXPos || 
-				balll.currentBallTileYPos != balll.prevBallTileYPos) {
+			if (ball.currentBallTileXPos != ball.prevBallTileXPos || 
+				ball.currentBallTileYPos != ball.prevBallTileYPos) {
 				
 				// Let the tile do something when the ball enters.
-				OnBallEnteredNewTile(balll, balll.currentBallTileXPos, balll.currentBallTileYPos);
+				OnBallEnteredNewTile(ball, ball.currentBallTileXPos, ball.currentBallTileYPos);
 			}
 			arrayIndex++;
 		}
@@ -1760,8 +1760,8 @@ public class Gameplay : MonoBehaviour {
 		int arrayIndex = 0;
 		
 		// Out of bounds?
-		foreach (Ball balll in balls) {
-			Vector3 ballPosition = balll.GetPosition();
+		foreach (Ball ball in balls) {
+			Vector3 ballPosition = ball.GetPosition();
 			if (ballPosition.x <= gridLeft || ballPosition.x >= gridLeft + gridWidth || 
 				ballPosition.y >= gridUp || ballPosition.y <= gridUp - gridHeight) {
 				ballsIndexOutside.Add(arrayIndex);
@@ -1773,7 +1773,7 @@ public class Gameplay : MonoBehaviour {
 	}
 	
 	// Let the tiles do what tehy should when the ball enters them.
-	private void OnBallEnteredNewTile(Ball balll, int tileXPos, int tileYPos) {
+	private void OnBallEnteredNewTile(Ball ball, int tileXPos, int tileYPos) {
 		// Check if the index is falling back into level not in use:
 		// a ball past the gameboard's south or east edge is read as on a -1 tile.
 		int tileEnteredType = (tileYPos < currentLevel.GetLength(0) && tileXPos < currentLevel.GetLength(1)) ? currentLevel[tileYPos, tileXPos] : -1;
@@ -1781,7 +1781,7 @@ public class Gameplay : MonoBehaviour {
 		// off of gameboard onto artificial -1 tile
 		if (tileEnteredType == -1) {
 			// Handle crashes in next update
-			OnBallCrash(balll);
+			OnBallCrash(ball);
 			
 			return;
 		}
@@ -1790,35 +1790,35 @@ public class Gameplay : MonoBehaviour {
 		
 		// Check if we collided with a tile that has the correct path and continue, otherwise
 		// ball crashed into it.
-		if (tileEntered.CanEnterFromDirection(balll.GetRollDirection())) {
+		if (tileEntered.CanEnterFromDirection(ball.GetRollDirection())) {
 			
 			Vector3 tileEnteredPosition = GetTileWorldPosFromIndex(tileXPos, tileYPos);
 			
 			// Get the next waypoint
-			Vector3 nextWaypoint = tileEntered.GetNextWaypoint(balll.GetRollDirection(), 
+			Vector3 nextWaypoint = tileEntered.GetNextWaypoint(ball.GetRollDirection(), 
 				tileEnteredPosition, tileWidth, tileHeight
 			);
 			
 			// Keep the z axis back offset to make sure ball renders items on the tiles
-			nextWaypoint.z = balll.GetPosition().z;
+			nextWaypoint.z = ball.GetPosition().z;
 			
-			balll.SetNextWaypoint(nextWaypoint, tileEntered.IsCurvedTile(), this.gameGridDimension);
+			ball.SetNextWaypoint(nextWaypoint, tileEntered.IsCurvedTile(), this.gameGridDimension);
 			
 			if (tileEntered.IsFinishTile()) {
 				this.finishedGame = true;
 				
 				// Make sure that the ball at Finish tile will not
 				// try to switch it's direction based on finish tiles direction
-				// which may be only one that the balll came into based on
+				// which may be only one that the ball came into based on
 				// directions of it and other balls
-				balll.SetFinishTile(true);
+				ball.SetFinishTile(true);
 			}
 			
 			// get the new roll direction based on the new tile
-			balll.SetRollDirection(tileEntered.GetNewRollDiretion(balll.GetRollDirection()));
+			ball.SetRollDirection(tileEntered.GetNewRollDirection(ball.GetRollDirection()));
 			
 		} else {
-			OnBallCrash(balll);
+			OnBallCrash(ball);
 		}
 	}
 	
@@ -1838,7 +1838,7 @@ public class Gameplay : MonoBehaviour {
 	}
 	
 	// Ball crashed into artificial -1 tile that surrounds the level in case the ball runs off
-	private void OnBallCrash(Ball balll) {
+	private void OnBallCrash(Ball ball) {
 		// Turn off fast forward if the ball crashes.
 		this.StopFastForward();
 		
@@ -1848,14 +1848,14 @@ public class Gameplay : MonoBehaviour {
 		// rolling and background loop sound stop
 		soundBallRoll.audio.Stop();
 		
-		balll.SetHasCrashed(true);
+		ball.SetHasCrashed(true);
 		
 		// Make the explosion at this balls position.
-		ballExplosionEmitter.transform.position = balll.GetPosition();
+		ballExplosionEmitter.transform.position = ball.GetPosition();
 		// Emit the particles
 		ballExplosionEmitter.Emit(12);
 		
-		Helpers.HideItem(balll.GetTransform());
+		Helpers.HideItem(ball.GetTransform());
 		
 		Helpers.PlaySound(soundBallCrash.audio);
 		
@@ -1870,8 +1870,8 @@ public class Gameplay : MonoBehaviour {
 	}
 	
 	// Check position of ball in gameboard
-	private Vector2 GetCurrentBallTileIndex(Ball balll) {
-		Vector3 ballPosition = balll.GetPosition();
+	private Vector2 GetCurrentBallTileIndex(Ball ball) {
+		Vector3 ballPosition = ball.GetPosition();
 	
 		// Use half width to check pos
 		float xIndex = (int) ((ballPosition.x + (tileWidth / 2)) / tileWidth);
@@ -2194,9 +2194,9 @@ public class Gameplay : MonoBehaviour {
 		List<int> ballsIndexesFoundAtTile = new List<int>();
 		
 		int arrayIndex = 0;
-		foreach (Ball balll in balls) {
+		foreach (Ball ball in balls) {
 			
-			Vector2 ballTileIndex = GetCurrentBallTileIndex(balll);
+			Vector2 ballTileIndex = GetCurrentBallTileIndex(ball);
 			
 			if ((int) ballTileIndex.x == xIndex && (int) ballTileIndex.y == yIndex) {
 				ballsIndexesFoundAtTile.Add(arrayIndex);
@@ -2208,18 +2208,18 @@ public class Gameplay : MonoBehaviour {
 		return ballsIndexesFoundAtTile;
 	}
 
-	private bool HasClearRunToFinish(Ball balll) {
+	private bool HasClearRunToFinish(Ball ball) {
 		int xIndex = 0, yIndex = 0;
 		
 		// Start by getting the path of the ball based on the tile index
-		Vector2 ballTileIndex = GetCurrentBallTileIndex(balll);
+		Vector2 ballTileIndex = GetCurrentBallTileIndex(ball);
 		xIndex = (int) ballTileIndex.x;
 		yIndex = (int) ballTileIndex.y;
 		
 		// Use current ball tiles position and follow path to Finish
 		int currentTileTypeIndex = this.currentLevel[yIndex,xIndex];
 		Tile currentTile = tileObjects[currentTileTypeIndex];
-		Ball.RollDirection ballDirection = balll.GetRollDirection();
+		Ball.RollDirection ballDirection = ball.GetRollDirection();
 		
 		// Follow the next avaiable tiles in the Ball starting direction to make sure
 		// it is going towards finish on the open curve or series of tiles
@@ -2259,7 +2259,7 @@ public class Gameplay : MonoBehaviour {
 		
 			if (currentTile.CanEnterFromDirection(ballDirection)) {
 				// set for the next tile if there is one
-				ballDirection = currentTile.GetNewRollDiretion(ballDirection);
+				ballDirection = currentTile.GetNewRollDirection(ballDirection);
 				
 				if (currentTile.IsFinishTile()) {
 					return true;

@@ -326,10 +326,10 @@ public class LevelNavigation : MonoBehaviour
             string sku = purchaseProductId;
             if (sku.ToLowerInvariant().StartsWith(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant()))
             {
-                string levlePackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
-                levlePackId = levlePackId.Trim();
+                string levelPackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
+                levelPackId = levelPackId.Trim();
                 int unlockPackId;
-                if (int.TryParse(levlePackId, out unlockPackId))
+                if (int.TryParse(levelPackId, out unlockPackId))
                 {
                     //unlock level pack
                     GlobalSettings.UnlockLevelPack(unlockPackId);
@@ -362,10 +362,10 @@ public class LevelNavigation : MonoBehaviour
 
         if (sku.ToLowerInvariant().StartsWith(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant()))
         {
-            string levlePackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
-            levlePackId = levlePackId.Trim();
+            string levelPackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
+            levelPackId = levelPackId.Trim();
             int unlockPackId;
-            if (int.TryParse(levlePackId, out unlockPackId))
+            if (int.TryParse(levelPackId, out unlockPackId))
             {
                 //unlock level pack
                 GlobalSettings.UnlockLevelPack(unlockPackId);
@@ -399,10 +399,10 @@ public class LevelNavigation : MonoBehaviour
             } 
             else if (sku.ToLowerInvariant().StartsWith(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant()))
             {
-                string levlePackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
-                levlePackId = levlePackId.Trim();
+                string levelPackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
+                levelPackId = levelPackId.Trim();
                 int unlockPackId;
-                if (int.TryParse(levlePackId, out unlockPackId))
+                if (int.TryParse(levelPackId, out unlockPackId))
                 {
                     //unlock level pack
                     processedPurchaseUpdate = true;
@@ -531,10 +531,10 @@ public class LevelNavigation : MonoBehaviour
 
         if (sku.ToLowerInvariant().StartsWith(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant()))
         {
-            string levlePackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
-            levlePackId = levlePackId.Trim();
+            string levelPackId = sku.ToLowerInvariant().Replace(GlobalSettings.IAPLevelPackIDPrefix.ToLowerInvariant(), string.Empty);
+            levelPackId = levelPackId.Trim();
             int unlockPackId;
-            if (int.TryParse(levlePackId, out unlockPackId))
+            if (int.TryParse(levelPackId, out unlockPackId))
             {
                 //unlock level pack
                 GlobalSettings.UnlockLevelPack(unlockPackId);

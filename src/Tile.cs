@@ -51,7 +51,7 @@ public class Tile : MonoBehaviour
 		return false;
 	}
 	
-	public virtual Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public virtual Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		return Ball.RollDirection.NONE;
 	}

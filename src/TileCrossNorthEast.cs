@@ -24,7 +24,7 @@ public class TileCrossNorthEast : Tile
 		return true;
 	}
 	
-	public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		if (entryDirection == Ball.RollDirection.SOUTH)
 		{

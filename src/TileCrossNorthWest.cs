@@ -24,7 +24,7 @@ public class TileCrossNorthWest : Tile
 		return true;
 	}
 	
-	public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		if (entryDirection == Ball.RollDirection.SOUTH)
 		{
@@ -48,7 +48,7 @@ public class TileCrossNorthWest : Tile
 		
 	/// <summary>
 	/// Keyed on the entry direction. For example, entering NORTH with x = 0 and width 2 gives x =
-	/// 2, which is east, matching GetNewRollDiretion.
+	/// 2, which is east, matching GetNewRollDirection.
 	/// </summary>
 	public override Vector3 GetNextWaypoint(Ball.RollDirection ballDirection, Vector3 tilePos, float tileWidth, float tileHeight)
 	{

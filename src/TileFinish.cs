@@ -52,7 +52,7 @@ public class TileFinish : Tile
 	/// <summary>
 	/// Returns the opposite of FinishEnterDirection, whatever the entry direction. NONE gives NONE.
 	/// </summary>
-	public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		if (this.FinishEnterDirection == Ball.RollDirection.NORTH)
 		{

@@ -24,7 +24,7 @@ public class TileNorthSouth : Tile
 		return false;
 	}
 	
-	public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		return entryDirection;
 	}

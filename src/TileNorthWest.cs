@@ -29,7 +29,7 @@ public class TileNorthWest : Tile
 		return false;
 	}
 	
-	public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+	public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
 	{
 		if (entryDirection == Ball.RollDirection.SOUTH)
 		{

@@ -28,7 +28,7 @@ public class TileSouthWest : Tile
         return false;
     }
 
-    public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+    public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
     {
         if (entryDirection == Ball.RollDirection.EAST)
             return Ball.RollDirection.SOUTH;

@@ -21,7 +21,7 @@ public class TileStart : Tile
         return false;
     }
 
-    public override Ball.RollDirection GetNewRollDiretion(Ball.RollDirection entryDirection)
+    public override Ball.RollDirection GetNewRollDirection(Ball.RollDirection entryDirection)
     {
         // Entry direction is ignored; the ball always leaves in the configured start direction.
         return StartRollDirection;

@@ -112,20 +112,20 @@ public class Rules
 	{
 		Tile curve = new TileNorthEast();
 		Assert.True(curve.CanEnterFromDirection(Ball.RollDirection.SOUTH));
-		Assert.Equal(Ball.RollDirection.EAST, curve.GetNewRollDiretion(Ball.RollDirection.SOUTH));
-		Assert.Equal(Ball.RollDirection.NORTH, curve.GetNewRollDiretion(Ball.RollDirection.WEST));
+		Assert.Equal(Ball.RollDirection.EAST, curve.GetNewRollDirection(Ball.RollDirection.SOUTH));
+		Assert.Equal(Ball.RollDirection.NORTH, curve.GetNewRollDirection(Ball.RollDirection.WEST));
 		Assert.False(curve.CanEnterFromDirection(Ball.RollDirection.NORTH));
 		Assert.True(curve.IsCurvedTile());
 		Assert.Equal(new Vector3(7.25f, 0f, 0f), curve.GetNextWaypoint(Ball.RollDirection.SOUTH, new Vector3(0f, 0f, 0f), 12.5f, 12.5f));
 
 		Tile straight = new TileNorthSouth(true);
 		Assert.True(straight.IsFixed);
-		Assert.Equal(Ball.RollDirection.SOUTH, straight.GetNewRollDiretion(Ball.RollDirection.SOUTH));
+		Assert.Equal(Ball.RollDirection.SOUTH, straight.GetNewRollDirection(Ball.RollDirection.SOUTH));
 		Assert.False(straight.CanEnterFromDirection(Ball.RollDirection.EAST));
 
 		Tile cross = new TileCrossNorthWest();
-		Assert.Equal(Ball.RollDirection.EAST, cross.GetNewRollDiretion(Ball.RollDirection.NORTH));
-		Assert.Equal(Ball.RollDirection.SOUTH, cross.GetNewRollDiretion(Ball.RollDirection.WEST));
+		Assert.Equal(Ball.RollDirection.EAST, cross.GetNewRollDirection(Ball.RollDirection.NORTH));
+		Assert.Equal(Ball.RollDirection.SOUTH, cross.GetNewRollDirection(Ball.RollDirection.WEST));
 
 		Tile finish = new TileFinish(Ball.RollDirection.WEST);
 		Assert.True(finish.IsFixed);
