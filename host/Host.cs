@@ -26,7 +26,7 @@ public static class Host
 		Screen.width = 640;
 		Screen.height = 960;
 		Engine.RegisterScene(Helpers.SCENE_START, () => Build(0, "start", new Vector3(0f, 0f, -10f),
-			typeof(StartScene), typeof(TCUp_sightHandler), typeof(ServerConfigs)));
+			typeof(StartScene), typeof(TCUpsightHandler), typeof(ServerConfigs)));
 		Engine.RegisterScene(Helpers.SCENE_MAIN_MENU, () => Build(1, "menu", new Vector3(Helpers.CAMPOSX_MAIN_MENU, 0f, -10f),
 			typeof(LevelNavigation)));
 		Engine.RegisterScene(Helpers.SCENE_GAMEPLAY, () => Build(2, "gameplay", new Vector3(20f, -20f, -10f),

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Starts Upsight once. The object survives scene loads so that resume events keep reaching it.
 /// </summary>
-public class TCUp_sightHandler : MonoBehaviour {
+public class TCUpsightHandler : MonoBehaviour {
 	//Keys
 	public string iosKey = "UPSIGHT_IOS_KEY";
 	public string iosSecret = "UPSIGHT_IOS_SECRET";
