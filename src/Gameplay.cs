@@ -348,7 +348,7 @@ public class Gameplay : MonoBehaviour {
 		parameters.Add("level", string.Format("{0}_{1}", GlobalSettings.LEVEL_PACK_SELECTED.ToString(), 
 						GlobalSettings.PLAYER_LEVEL_CURRENT.ToString()));
 		//usely find the level attempts and level completed stats
-		FlurryHelper.logEventWithParameters("STARTED_GAME", parameters, false);
+		FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_STARTED_GAME, parameters, false);
 		
 		// Show the How to Play Tip for first time player
 		if (!GlobalSettings.HasShownHowToPlayTip()) {
@@ -964,7 +964,7 @@ public class Gameplay : MonoBehaviour {
 					parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 					parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
 					//User click ball freeze buy close  to see if anyone is clicking the close buy ball freeze popup button
-					FlurryHelper.logEventWithParameters("FREEZE_BUY_POPUP_CLOSE", parameters, false);
+					FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_BUY_POPUP_CLOSE, parameters, false);
 					
 				} else if (Helpers.CheckButtonHit(this.popupBuyBallFreeze20Button.transform)) {
 					ButtonClick(this.popupBuyBallFreeze20Button);
@@ -977,7 +977,7 @@ public class Gameplay : MonoBehaviour {
 					parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 					parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
 					//User click ball freeze 20 pack buy price button to see if anyone is clicking the freeze 20 pack buy price buy button
-					FlurryHelper.logEventWithParameters("FREEZE_20_PACK_BUTTON_CLICK", parameters, false);
+					FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_20_PACK_BUTTON_CLICK, parameters, false);
 					
 					if (!Helpers.HasInternetConnection()) {
 						EtceteraAndroid.showAlert("Ball Freeze", 
@@ -1005,7 +1005,7 @@ public class Gameplay : MonoBehaviour {
 					parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 					parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
 					//User click ball freeze 5 pack buy price button to see if anyone is clicking the freeze 5 pack buy price buy button
-					FlurryHelper.logEventWithParameters("FREEZE_5_PACK_BUTTON_CLICK", parameters, false);
+					FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_5_PACK_BUTTON_CLICK, parameters, false);
 					
 					if (!Helpers.HasInternetConnection()) {
 						EtceteraAndroid.showAlert("Ball Freeze", 
@@ -1178,7 +1178,7 @@ public class Gameplay : MonoBehaviour {
 					GlobalSettings.PLAYER_LEVEL_CURRENT.ToString())
 			);
 			parameters.Add("movesTaken", this.movesCount.ToString());
-			FlurryHelper.logEventWithParameters("PAUSED_GAME", parameters, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_PAUSED_GAME, parameters, false);
 			
 			Helpers.ShowItem(popupPaused);
 			Helpers.ShowItem(popupTransparentModal);
@@ -1229,7 +1229,7 @@ public class Gameplay : MonoBehaviour {
 				parameters.Add("movesTaken", this.movesCount.ToString());
 				parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 				parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
-				FlurryHelper.logEventWithParameters("FREEZE_USE", parameters, false);
+				FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_USE, parameters, false);
 				
 		
 			} else {
@@ -1271,7 +1271,7 @@ public class Gameplay : MonoBehaviour {
 			parameters.Add("movesTaken", this.movesCount.ToString());
 			parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
 			//User click buy ball freeze shown to see how many people are seeing the buy ball freeze popup
-			FlurryHelper.logEventWithParameters("FREEZE_BUY_POPUP_SHOWN", parameters, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_BUY_POPUP_SHOWN, parameters, false);
 			
 			Helpers.ShowItem(this.popupBuyBallFreeze);
 			Helpers.ShowItem(this.popupTransparentModal);
@@ -1380,7 +1380,7 @@ public class Gameplay : MonoBehaviour {
 						GlobalSettings.PLAYER_LEVEL_CURRENT.ToString()));
 				parameters.Add("movesTaken", this.movesCount.ToString());
 				parameters.Add("stars_awarded", starRating.ToString());
-				FlurryHelper.logEventWithParameters("COMPLETED_GAME_FIRSTTIME", parameters, false);
+				FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_COMPLETED_GAME_FIRSTTIME, parameters, false);
 			}
 			
 			// Track how many times the user completes a game
@@ -1389,7 +1389,7 @@ public class Gameplay : MonoBehaviour {
 					GlobalSettings.PLAYER_LEVEL_CURRENT.ToString()));
 			parametersAll.Add("movesTaken", this.movesCount.ToString());
 			parametersAll.Add("stars_awarded", starRating.ToString());
-			FlurryHelper.logEventWithParameters("COMPLETED_GAME", parametersAll, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_COMPLETED_GAME, parametersAll, false);
 			
 			// Turn off the highlighting of new multipack from on the main menu
 			if (GlobalSettings.HighlightNewMultiPack() && 
@@ -1414,7 +1414,7 @@ public class Gameplay : MonoBehaviour {
 					GlobalSettings.PLAYER_LEVEL_CURRENT.ToString()));
 			parameters.Add("result", "game_over");
 			parameters.Add("moves_taken", this.movesCount.ToString());
-			FlurryHelper.logEventWithParameters("GAMEOVER", parameters, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_GAMEOVER, parameters, false);
 			
 			Helpers.ShowItem(popupGameOver);
 			Helpers.ShowItem(popupTransparentModal);
@@ -2829,7 +2829,7 @@ public class Gameplay : MonoBehaviour {
 			parameters.Add("movesTaken", this.movesCount.ToString());
 			parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 			parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
-			FlurryHelper.logEventWithParameters("FREEZE_5_PACK_PURCHASED", parameters, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_5_PACK_PURCHASED, parameters, false);
 		}
 		else if (sku.ToLowerInvariant().Equals(GlobalSettings.IAPFreezePack20.ToLowerInvariant()))
 		{
@@ -2844,7 +2844,7 @@ public class Gameplay : MonoBehaviour {
 			parameters.Add("movesTaken", this.movesCount.ToString());
 			parameters.Add("freezesRemaining", GlobalSettings.NUMBER_OF_BALL_FREEZES.ToString());
 			parameters.Add("inGameDeathCount", GlobalSettings.INGAME_DEATH_COUNT.ToString());
-			FlurryHelper.logEventWithParameters("FREEZE_20_PACK_PURCHASED", parameters, false);
+			FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_FREEZE_20_PACK_PURCHASED, parameters, false);
 		}
 			
 		if (purchaseConsumed && !GlobalSettings.HasRemovedAds()) {

@@ -349,7 +349,7 @@ public class LevelNavigation : MonoBehaviour
         }
         else
         {
-            EtceteraAndroid.showAlert(string.Empty, "You can unlock this pack for FREE by achieving 3 stars on all levels in the previous pack!", "OK");
+            EtceteraAndroid.showAlert(string.Empty, GlobalSettings.MSG_EARN_FREE_PACK, "OK");
         }
     }
 
@@ -564,7 +564,7 @@ public class LevelNavigation : MonoBehaviour
         }
         else if (error != null && error.ToLowerInvariant().Contains("response: -1005")) // user cancelled purchase dialog
         {
-            EtceteraAndroid.showAlert(string.Empty, "You can unlock this pack for FREE by achieving 3 stars on all levels in the previous pack!", "OK");
+            EtceteraAndroid.showAlert(string.Empty, GlobalSettings.MSG_EARN_FREE_PACK, "OK");
         }
         else
         {
@@ -960,10 +960,9 @@ public class LevelNavigation : MonoBehaviour
 
         RefreshLevelPackButtons();
 
-        string eventName = "UNLOCKED_PACK_WITH_PERFECT_STARS";
         Dictionary<string, string> eventParams = new Dictionary<string, string>();
         eventParams.Add("levelPackIdUnlocked", levelPackId.ToString());
-        FlurryHelper.logEventWithParameters(eventName, eventParams, false);
+        FlurryHelper.logEventWithParameters(GlobalSettings.FLURRY_EVENT_UNLOCKED_PACK_WITH_PERFECT_STARS, eventParams, false);
 
         EtceteraAndroid.showAlert(LangHelper.GetLocalText("Congrats"),
             string.Format(LangHelper.GetLocalText("PerfectStarsMsg"), GlobalSettings.LevelPackName(levelPackId)),
