@@ -138,9 +138,9 @@ public class LevelNavigation : MonoBehaviour
 
         Vector3 cameraPositionAdj = Camera.main.transform.position;
         if (Scene.MainMenu == Helpers.CurrentScene) {
-            cameraPositionAdj.x = -75f;
+            cameraPositionAdj.x = Helpers.CAMPOSX_MAIN_MENU;
         } else if (Scene.LevelSelect == Helpers.CurrentScene) {
-            cameraPositionAdj.x = 20.107f;
+            cameraPositionAdj.x = Helpers.CAMPOSX_LEVEL_SELECT;
         }
         Camera.main.transform.position = cameraPositionAdj;
 
@@ -676,10 +676,10 @@ public class LevelNavigation : MonoBehaviour
         Helpers.HideItem(buttonPageIndicator2.transform);
         Helpers.HideItem(buttonPageNext.transform);
         Helpers.HideItem(buttonPagePrevious.transform);
-        if (GlobalSettings.SelectedLevelPackTotalLevels() > 20) {
+        if (GlobalSettings.SelectedLevelPackTotalLevels() > GlobalSettings.LEVELS_PER_PAGE) {
             Helpers.ShowItem(buttonPageIndicator1.transform);
             Helpers.ShowItem(buttonPageIndicator2.transform);
-            currentLevelSelectPage = Mathf.FloorToInt((GlobalSettings.PLAYER_LEVEL_MAX - 1) / 20) + 1;                
+            currentLevelSelectPage = Mathf.FloorToInt((GlobalSettings.PLAYER_LEVEL_MAX - 1) / GlobalSettings.LEVELS_PER_PAGE) + 1;                
             if (GlobalSettings.PLAYER_LEVEL_MAX > GlobalSettings.SelectedLevelPackTotalLevels()) {
                 currentLevelSelectPage -= 1;
             }
@@ -698,7 +698,7 @@ public class LevelNavigation : MonoBehaviour
     }
 
     private int SelectedPageLevelNumber(int levelNumber) {
-        return levelNumber + (currentLevelSelectPage - 1) * 20;
+        return levelNumber + (currentLevelSelectPage - 1) * GlobalSettings.LEVELS_PER_PAGE;
     }
 
     private void CreateLevelSelectButtonsAndTotalStarsAcquired() { 
@@ -714,9 +714,9 @@ public class LevelNavigation : MonoBehaviour
         float levelButtonPosY = 13.2f;
 
         if (levelSelectButtons == null) { // initialize
-            levelSelectButtons = new Transform[20];
-            levelSelectButtonTexts = new Transform[20];
-            starsRating = new Transform[20];
+            levelSelectButtons = new Transform[GlobalSettings.LEVELS_PER_PAGE];
+            levelSelectButtonTexts = new Transform[GlobalSettings.LEVELS_PER_PAGE];
+            starsRating = new Transform[GlobalSettings.LEVELS_PER_PAGE];
             levelMaterial = levelMaster.renderer.material;
             levelStars0Material = levelStarsMaster.renderer.material;
         } else {
@@ -780,7 +780,7 @@ public class LevelNavigation : MonoBehaviour
     }
 		
     private bool CheckLevelSelectButtonHit() {
-        int maxLevelNumber = 20; // Note: this should be set to number of level buttons on screen
+        int maxLevelNumber = GlobalSettings.LEVELS_PER_PAGE; // the number of level buttons on screen
         for (int levelButtonIndex = 0; levelButtonIndex < maxLevelNumber; levelButtonIndex++) {
             if (Helpers.CheckButtonHit(levelSelectButtons[levelButtonIndex])) {
                 int lN = SelectedPageLevelNumber(levelButtonIndex + 1);
@@ -1055,7 +1055,7 @@ public class LevelNavigation : MonoBehaviour
 
     private void StartDragMove() {
         if (Scene.LevelSelect == Helpers.CurrentScene) {
-            if (GlobalSettings.SelectedLevelPackTotalLevels() > 20) {
+            if (GlobalSettings.SelectedLevelPackTotalLevels() > GlobalSettings.LEVELS_PER_PAGE) {
                 Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                 startDragPos = mouseWorldPoint;
