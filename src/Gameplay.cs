@@ -356,7 +356,7 @@ public class Gameplay : MonoBehaviour {
 			GlobalSettings.DisableHowToPlayTip();
 		}
 		// check if the current level is the fast forward tip showing level
-		else if (GlobalSettings.LEVEL_PACK_SELECTED == 0 && 
+		else if (GlobalSettings.LEVEL_PACK_SELECTED == GlobalSettings.LEVEL_PACK_0 && 
 				GlobalSettings.PLAYER_LEVEL_CURRENT == 11 && 
 				!GlobalSettings.HasShownFastForwardTip()
 		) {
@@ -1393,8 +1393,8 @@ public class Gameplay : MonoBehaviour {
 			
 			// Turn off the highlighting of new multipack from on the main menu
 			if (GlobalSettings.HighlightNewMultiPack() && 
-				GlobalSettings.LEVEL_PACK_SELECTED == 4 && 
-	    		(int) GlobalSettings.PLAYER_LEVEL_CURRENT > 4
+				GlobalSettings.LEVEL_PACK_SELECTED == GlobalSettings.MULTIBALL_LEVEL_PACK_0 && 
+	    		GlobalSettings.PLAYER_LEVEL_CURRENT > 4
 				)
 				{
 				GlobalSettings.DisableHighlightNewMultiPack();

@@ -13,10 +13,9 @@ public class GlobalSettings
     public const int LEVEL_PACK_3 = 3;
     public const int MULTIBALL_LEVEL_PACK_0 = 4;
     /// <summary>
-    /// Must equal the highest pack id above (MULTIBALL_LEVEL_PACK_0 = 4) and be raised whenever a
-    /// pack is added.
+    /// The highest pack id above; it must name the new pack whenever a pack is added.
     /// </summary>
-    public const int LEVEL_PACK_LAST_PACK_ID = 4;
+    public const int LEVEL_PACK_LAST_PACK_ID = MULTIBALL_LEVEL_PACK_0;
 
     public const string FLURRY_EVENT_GAMEOVER = "GAMEOVER";
     public const string FLURRY_EVENT_STARTED_GAME = "STARTED_GAME";
@@ -270,7 +269,7 @@ public class GlobalSettings
     {
         // Counts only in pack 0 beyond level 5, and only while the tip has been shown fewer than 2
         // times.
-        if (GlobalSettings.LEVEL_PACK_SELECTED == 0 && GlobalSettings.PLAYER_LEVEL_CURRENT > 5 && PlayerPrefs.GetInt("TIP_MOVE_BALL_SHOWN_COUNT", 0) < 2)
+        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT > 5 && PlayerPrefs.GetInt("TIP_MOVE_BALL_SHOWN_COUNT", 0) < 2)
         {
             _moveTileTipDeathCount++;
         }
@@ -282,7 +281,7 @@ public class GlobalSettings
     /// </summary>
     public static bool ShowMoveTileWithBallTip()
     {
-        if (GlobalSettings.LEVEL_PACK_SELECTED == 0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
+        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
         {
             PlayerPrefs.SetInt("MOVE_BALL", 1);
             return true;
@@ -302,7 +301,7 @@ public class GlobalSettings
     /// </summary>
     public static bool ShowMoveTileWithBallTipCheckOnly()
     {
-        if (GlobalSettings.LEVEL_PACK_SELECTED == 0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
+        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
         {
             return true;
         }

@@ -575,20 +575,20 @@ public class LevelNavigation : MonoBehaviour
 
     private void RefreshLevelPackButtons()
     {
-        SetLevelPackLockedStyle(0, mainMenuButtonLevelPack0);
-        SetLevelPackLockedStyle(1, mainMenuButtonLevelPack1);
-        SetLevelPackLockedStyle(2, mainMenuButtonLevelPack2);
-        SetLevelPackLockedStyle(3, mainMenuButtonLevelPack3);
-        SetLevelPackLockedStyle(4, mainMenuMultiballLevelPack0);
+        SetLevelPackLockedStyle(GlobalSettings.LEVEL_PACK_0, mainMenuButtonLevelPack0);
+        SetLevelPackLockedStyle(GlobalSettings.LEVEL_PACK_1, mainMenuButtonLevelPack1);
+        SetLevelPackLockedStyle(GlobalSettings.LEVEL_PACK_2, mainMenuButtonLevelPack2);
+        SetLevelPackLockedStyle(GlobalSettings.LEVEL_PACK_3, mainMenuButtonLevelPack3);
+        SetLevelPackLockedStyle(GlobalSettings.MULTIBALL_LEVEL_PACK_0, mainMenuMultiballLevelPack0);
     }
 
     private void LoadLevelPackProgress()
     {
-        mainMenuButtonLevelPack0ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(0) - 1, GlobalSettings.SelectedLevelPackTotalLevels(0));
-        mainMenuButtonLevelPack1ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(1) - 1, GlobalSettings.SelectedLevelPackTotalLevels(1));
-        mainMenuButtonLevelPack2ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(2) - 1, GlobalSettings.SelectedLevelPackTotalLevels(2));
-        mainMenuButtonLevelPack3ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(3) - 1, GlobalSettings.SelectedLevelPackTotalLevels(3));
-        mainMenuMultiballLevelPack0ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(4) - 1, GlobalSettings.SelectedLevelPackTotalLevels(4));
+        mainMenuButtonLevelPack0ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(GlobalSettings.LEVEL_PACK_0) - 1, GlobalSettings.SelectedLevelPackTotalLevels(GlobalSettings.LEVEL_PACK_0));
+        mainMenuButtonLevelPack1ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(GlobalSettings.LEVEL_PACK_1) - 1, GlobalSettings.SelectedLevelPackTotalLevels(GlobalSettings.LEVEL_PACK_1));
+        mainMenuButtonLevelPack2ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(GlobalSettings.LEVEL_PACK_2) - 1, GlobalSettings.SelectedLevelPackTotalLevels(GlobalSettings.LEVEL_PACK_2));
+        mainMenuButtonLevelPack3ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(GlobalSettings.LEVEL_PACK_3) - 1, GlobalSettings.SelectedLevelPackTotalLevels(GlobalSettings.LEVEL_PACK_3));
+        mainMenuMultiballLevelPack0ProgressText.GetComponent<TextMesh>().text = string.Format("{0}/{1}", GlobalSettings.MaxLevelUnlockedByPackId(GlobalSettings.MULTIBALL_LEVEL_PACK_0) - 1, GlobalSettings.SelectedLevelPackTotalLevels(GlobalSettings.MULTIBALL_LEVEL_PACK_0));
     }
 
     // Update is called once per frame
@@ -863,60 +863,60 @@ public class LevelNavigation : MonoBehaviour
                 }                
             } else if (Helpers.CheckButtonHit(mainMenuButtonLevelPack0.transform)) {
                 ButtonClick(mainMenuButtonLevelPack0);
-                GlobalSettings.LEVEL_PACK_SELECTED = 0;
+                GlobalSettings.LEVEL_PACK_SELECTED = GlobalSettings.LEVEL_PACK_0;
                 EnableLevelSelectPageNavigation();
                 CreateLevelSelectButtonsAndTotalStarsAcquired();
                 delayActionTimer.RunActionWithDelay(() => Helpers.NavigateTo(Scene.LevelSelect), 0.1f);
             } else if (Helpers.CheckButtonHit(mainMenuButtonLevelPack1.transform)) {
                 ButtonClick(mainMenuButtonLevelPack1);
-                if (!GlobalSettings.LevelPackLocked(1)) {
-                    GlobalSettings.LEVEL_PACK_SELECTED = 1;
-                    GlobalSettings.SetAccessedLevelPack(1);
+                if (!GlobalSettings.LevelPackLocked(GlobalSettings.LEVEL_PACK_1)) {
+                    GlobalSettings.LEVEL_PACK_SELECTED = GlobalSettings.LEVEL_PACK_1;
+                    GlobalSettings.SetAccessedLevelPack(GlobalSettings.LEVEL_PACK_1);
                     EnableLevelSelectPageNavigation();
                     CreateLevelSelectButtonsAndTotalStarsAcquired();
                     delayActionTimer.RunActionWithDelay(() => Helpers.NavigateTo(Scene.LevelSelect), 0.1f);
                 }
                 else
                 {
-                    ShowPurchaseWindow(1);
+                    ShowPurchaseWindow(GlobalSettings.LEVEL_PACK_1);
                 }
             } else if (Helpers.CheckButtonHit(mainMenuButtonLevelPack2.transform)) {
                 ButtonClick(mainMenuButtonLevelPack2);
 
-                if (!GlobalSettings.LevelPackLocked(2)) {
-                    GlobalSettings.LEVEL_PACK_SELECTED = 2;
-                    GlobalSettings.SetAccessedLevelPack(2);
+                if (!GlobalSettings.LevelPackLocked(GlobalSettings.LEVEL_PACK_2)) {
+                    GlobalSettings.LEVEL_PACK_SELECTED = GlobalSettings.LEVEL_PACK_2;
+                    GlobalSettings.SetAccessedLevelPack(GlobalSettings.LEVEL_PACK_2);
                     EnableLevelSelectPageNavigation();
                     CreateLevelSelectButtonsAndTotalStarsAcquired();
                     delayActionTimer.RunActionWithDelay(() => Helpers.NavigateTo(Scene.LevelSelect), 0.1f);
                 }
                 else
                 {
-                    ShowPurchaseWindow(2);                    
+                    ShowPurchaseWindow(GlobalSettings.LEVEL_PACK_2);                    
                 }
             } else if (Helpers.CheckButtonHit(mainMenuButtonLevelPack3.transform)) {
                 ButtonClick(mainMenuButtonLevelPack3);
 
-                if (!GlobalSettings.LevelPackLocked(3)) {
-                    GlobalSettings.LEVEL_PACK_SELECTED = 3;
-                    GlobalSettings.SetAccessedLevelPack(3);
+                if (!GlobalSettings.LevelPackLocked(GlobalSettings.LEVEL_PACK_3)) {
+                    GlobalSettings.LEVEL_PACK_SELECTED = GlobalSettings.LEVEL_PACK_3;
+                    GlobalSettings.SetAccessedLevelPack(GlobalSettings.LEVEL_PACK_3);
                     EnableLevelSelectPageNavigation();
                     CreateLevelSelectButtonsAndTotalStarsAcquired();
                     delayActionTimer.RunActionWithDelay(() => Helpers.NavigateTo(Scene.LevelSelect), 0.1f);
                 } else {
-                    ShowPurchaseWindow(3);
+                    ShowPurchaseWindow(GlobalSettings.LEVEL_PACK_3);
                 }
             } else if (Helpers.CheckButtonHit(mainMenuMultiballLevelPack0.transform)) {
                 ButtonClick(mainMenuMultiballLevelPack0);
 
-                if (!GlobalSettings.LevelPackLocked(4)) {
-                    GlobalSettings.LEVEL_PACK_SELECTED = 4;
-                    GlobalSettings.SetAccessedLevelPack(4);
+                if (!GlobalSettings.LevelPackLocked(GlobalSettings.MULTIBALL_LEVEL_PACK_0)) {
+                    GlobalSettings.LEVEL_PACK_SELECTED = GlobalSettings.MULTIBALL_LEVEL_PACK_0;
+                    GlobalSettings.SetAccessedLevelPack(GlobalSettings.MULTIBALL_LEVEL_PACK_0);
                     EnableLevelSelectPageNavigation();
                     CreateLevelSelectButtonsAndTotalStarsAcquired();
                     delayActionTimer.RunActionWithDelay(() => Helpers.NavigateTo(Scene.LevelSelect), 0.1f);
                 } else {
-                    ShowPurchaseWindow(4);
+                    ShowPurchaseWindow(GlobalSettings.MULTIBALL_LEVEL_PACK_0);
                 }
             }        
         }
@@ -941,7 +941,7 @@ public class LevelNavigation : MonoBehaviour
     // Returns true if the next pack was unlocked for free, false otherwise
     private bool PackCompletedWithAllStarsUnlockNextPackFree(int levelPackIdToCheck)
     {
-        if (levelPackIdToCheck >= 4) { return false; }
+        if (levelPackIdToCheck >= GlobalSettings.LEVEL_PACK_LAST_PACK_ID) { return false; }
 
         int levelPackId = levelPackIdToCheck + 1;
         if (!GlobalSettings.LevelPackLocked(levelPackId))

@@ -11,23 +11,23 @@ public class Levels {
     /// </summary>
     public static int[,] GetLevel(int levelPackId, int level)
     {
-        if (levelPackId == 0)
+        if (levelPackId == GlobalSettings.LEVEL_PACK_0)
         {
             return new LevelPack0().AllLevels[(level - 1)];
         }
-        else if (levelPackId == 1)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_1)
         {
             return new LevelPack1().AllLevels[(level - 1)];
         }
-        else if (levelPackId == 2)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_2)
         {
             return new LevelPack2().AllLevels[(level - 1)];
         }
-        else if (levelPackId == 3)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_3)
         {
             return new LevelPack3().AllLevels[(level - 1)];
         }
-        else if (levelPackId == 4)
+        else if (levelPackId == GlobalSettings.MULTIBALL_LEVEL_PACK_0)
         {
             return new MultiballLevelPack0().AllLevels[(level - 1)];
         }
@@ -44,23 +44,23 @@ public class Levels {
     public static int GetStarRating(int levelPackId, int level, int movesTaken)
     {
         System.Collections.Generic.Dictionary<int, int[]> starRating = null;
-        if (levelPackId == 0)
+        if (levelPackId == GlobalSettings.LEVEL_PACK_0)
         {
             starRating = new LevelPack0().StarRating;
         }
-        else if (levelPackId == 1)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_1)
         {
             starRating = new LevelPack1().StarRating;
         }
-        else if (levelPackId == 2)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_2)
         {
             starRating = new LevelPack2().StarRating;
         }
-        else if (levelPackId == 3)
+        else if (levelPackId == GlobalSettings.LEVEL_PACK_3)
         {
             starRating = new LevelPack3().StarRating;
         }
-        else if (levelPackId == 4)
+        else if (levelPackId == GlobalSettings.MULTIBALL_LEVEL_PACK_0)
         {
             starRating = new MultiballLevelPack0().StarRating;
         }
