@@ -31,19 +31,19 @@ public class TileStart : Tile
     {
         if (StartRollDirection == Ball.RollDirection.NORTH)
         {
-            return new Vector3(tilePos.x, tilePos.y + tileHeight / 2f + 1f, tilePos.z);
+            return new Vector3(tilePos.x, tilePos.y + tileHeight / 2f + transitionBuffer, tilePos.z);
         }
         else if (StartRollDirection == Ball.RollDirection.SOUTH)
         {
-            return new Vector3(tilePos.x, tilePos.y - tileHeight / 2f - 1f, tilePos.z);
+            return new Vector3(tilePos.x, tilePos.y - tileHeight / 2f - transitionBuffer, tilePos.z);
         }
         else if (StartRollDirection == Ball.RollDirection.EAST)
         {
-            return new Vector3(tilePos.x + tileWidth / 2f + 1f, tilePos.y, tilePos.z);
+            return new Vector3(tilePos.x + tileWidth / 2f + transitionBuffer, tilePos.y, tilePos.z);
         }
         else if (StartRollDirection == Ball.RollDirection.WEST)
         {
-            return new Vector3(tilePos.x - tileWidth / 2f - 1f, tilePos.y, tilePos.z);
+            return new Vector3(tilePos.x - tileWidth / 2f - transitionBuffer, tilePos.y, tilePos.z);
         }
         // NONE or any unlisted direction yields the origin, not a real waypoint.
         return new Vector3(0f, 0f, 0f);
