@@ -1647,7 +1647,7 @@ public class Gameplay : MonoBehaviour {
 				int tileType = currentLevel[yIndex, xIndex];
 				
 				if (startTileIDs.Contains(tileType)) {
-					TileStart startTile = (TileStart) tileObjects[(currentLevel[yIndex, xIndex])];
+					TileStart startTile = (TileStart) tileObjects[tileType];
 					// Get the tile position in world space based on the index.
 					Vector3 tilePos = GetTileWorldPosFromIndex(xIndex, yIndex);
 					
@@ -2465,14 +2465,14 @@ public class Gameplay : MonoBehaviour {
 		
 		// set the UV coordinates
 		// calculate the uv based on the texture width using float division to get percentages of passed in texture coordinates
-		float tLeftU = (float) atlasCoords[0] / textureWidth;
-		float tLeftV = 1 - (float) atlasCoords[1] / textureHeight;
-		float tRightU = (float) atlasCoords[2] / textureWidth;
-		float tRightV = 1 - (float) atlasCoords[1] / textureHeight;
-		float bRightU = (float) atlasCoords[2] / textureWidth;
-		float bRightV = 1 - (float) atlasCoords[3] / textureHeight;
-		float bLeftU = (float) atlasCoords[0] / textureWidth;
-		float bLeftV = 1 - (float) atlasCoords[3] / textureHeight;
+		float tLeftU = atlasCoords[0] / textureWidth;
+		float tLeftV = 1 - atlasCoords[1] / textureHeight;
+		float tRightU = atlasCoords[2] / textureWidth;
+		float tRightV = 1 - atlasCoords[1] / textureHeight;
+		float bRightU = atlasCoords[2] / textureWidth;
+		float bRightV = 1 - atlasCoords[3] / textureHeight;
+		float bLeftU = atlasCoords[0] / textureWidth;
+		float bLeftV = 1 - atlasCoords[3] / textureHeight;
 		
 		
 		newUV[0] = new Vector2(tLeftU, tLeftV);
@@ -2536,7 +2536,7 @@ public class Gameplay : MonoBehaviour {
 					// in the atlas, y axis is reversed.
 					float tileIdCoordX = tileID % (int) tileAtlasTilesWide;
 					
-					float tileIdCoordY = (int) (tileID / (int) tileAtlasTilesHigh);
+					float tileIdCoordY = tileID / (int) tileAtlasTilesHigh;
 		
 					// Get the atlas coords for the tileID
 					float uvXStart = tileIdCoordX * tileAtlasTileSize;

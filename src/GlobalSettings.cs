@@ -420,12 +420,12 @@ public class GlobalSettings
 
     public static bool IsFirstTimePlayer()
     {
-        return !PlayerPrefs.HasKey(string.Format("FIRST_TIME_PLAY"));
+        return !PlayerPrefs.HasKey("FIRST_TIME_PLAY");
     }
 
     public static void SetIsNotFirstTimePlayer()
     {
-        PlayerPrefs.SetInt(string.Format("FIRST_TIME_PLAY"), 1);
+        PlayerPrefs.SetInt("FIRST_TIME_PLAY", 1);
     }
 
     public static bool HasAutoRestoreAndroidPurchases()

@@ -13,27 +13,27 @@ public class Levels {
     {
         if (levelPackId == GlobalSettings.LEVEL_PACK_0)
         {
-            return new LevelPack0().AllLevels[(level - 1)];
+            return new LevelPack0().AllLevels[level - 1];
         }
         else if (levelPackId == GlobalSettings.LEVEL_PACK_1)
         {
-            return new LevelPack1().AllLevels[(level - 1)];
+            return new LevelPack1().AllLevels[level - 1];
         }
         else if (levelPackId == GlobalSettings.LEVEL_PACK_2)
         {
-            return new LevelPack2().AllLevels[(level - 1)];
+            return new LevelPack2().AllLevels[level - 1];
         }
         else if (levelPackId == GlobalSettings.LEVEL_PACK_3)
         {
-            return new LevelPack3().AllLevels[(level - 1)];
+            return new LevelPack3().AllLevels[level - 1];
         }
         else if (levelPackId == GlobalSettings.MULTIBALL_LEVEL_PACK_0)
         {
-            return new MultiballLevelPack0().AllLevels[(level - 1)];
+            return new MultiballLevelPack0().AllLevels[level - 1];
         }
         else
         {
-            return new LevelPack0().AllLevels[(level - 1)];
+            return new LevelPack0().AllLevels[level - 1];
         }
 
     }
