@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,8 @@ static class Fresh
 		GlobalSettings.INGAME_DEATH_COUNT = 0;
 		Helpers.SCENE_CURRENT = Scene.MainMenu;
 		AdHelper.ReEnableIntersitialAds();
+		// A process makes the banner once: a new player's process has not made it yet.
+		typeof(AdHelper).GetField("bannerAdLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	/// <summary>
