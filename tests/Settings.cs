@@ -78,14 +78,14 @@ public class Settings
 		TcpListener listener = Serve("pack2Free=1");
 		try
 		{
-			string printed = Fresh.Printed(() => { Host.Start(); Jobs.Play("wait 3.1"); });
+			string printed = Fresh.Printed(() => { Host.Start(); Games.Play("wait 3.1"); });
 			Assert.Contains("settings server: GET http://settings.example/unroll_settings.txt", printed);
 		}
 		finally
 		{
 			listener.Stop();
 		}
-		Assert.Equal("menuButtonMaterial", Jobs.MaterialOf("mainMenuButtonLevelPack2"));
-		Assert.StartsWith("menuButtonLocked", Jobs.MaterialOf("mainMenuButtonLevelPack1"));
+		Assert.Equal("menuButtonMaterial", Games.MaterialOf("mainMenuButtonLevelPack2"));
+		Assert.StartsWith("menuButtonLocked", Games.MaterialOf("mainMenuButtonLevelPack1"));
 	}
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs, played through the host's scene builders and typed commands.
+/// The game, played through the host's scene builders and typed commands.
 /// </summary>
-public class Jobs
+public class Games
 {
 	// Pack 0 level 1 is solved in these seven moves: the ball then runs south, turns east and finishes.
 	static readonly string[] level1Solution =
