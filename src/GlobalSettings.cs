@@ -140,7 +140,7 @@ public class GlobalSettings
             if (!_sound_on.HasValue)
             {
                 // Defaults to on. Any stored value other than 1 reads as off.
-                _sound_on = (PlayerPrefs.GetInt(PREF_SOUND_ON, 1) == 1 ? true : false);
+                _sound_on = PlayerPrefs.GetInt(PREF_SOUND_ON, 1) == 1;
             }
 
             return _sound_on.Value;
@@ -148,8 +148,7 @@ public class GlobalSettings
         set
         {
             _sound_on = value;
-			int setting = _sound_on.Value ? 1 : 0;
-			PlayerPrefs.SetInt(PREF_SOUND_ON, setting);
+			PlayerPrefs.SetInt(PREF_SOUND_ON, value ? 1 : 0);
 			PlayerPrefs.Save();
         }
     }

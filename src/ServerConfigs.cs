@@ -148,7 +148,7 @@ public class ServerConfigs : MonoBehaviour
 						{
 							// Flags are sent as integers: 0 means off and any other number means
 							// on.
-							PlayHavenEnabledInMenuScene = (intValue == 0 ? false : true);
+							PlayHavenEnabledInMenuScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("phOnInGame", StringComparison.OrdinalIgnoreCase))
@@ -156,7 +156,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							PlayHavenEnabledInGameScene = (intValue == 0 ? false : true);
+							PlayHavenEnabledInGameScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("amPopupOnInMenu", StringComparison.OrdinalIgnoreCase))
@@ -164,7 +164,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							AdMobPopupEnabledInMenuScene = (intValue == 0 ? false : true);
+							AdMobPopupEnabledInMenuScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("amPopupOnInGame", StringComparison.OrdinalIgnoreCase))
@@ -172,7 +172,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							AdMobPopupEnabledInGameScene = (intValue == 0 ? false : true);
+							AdMobPopupEnabledInGameScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("cbOnInMenu", StringComparison.OrdinalIgnoreCase))
@@ -180,7 +180,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							ChartboostEnabledInMenuScene = (intValue == 0 ? false : true);
+							ChartboostEnabledInMenuScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("cbOnInGame", StringComparison.OrdinalIgnoreCase))
@@ -188,7 +188,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							ChartboostEnabledInGameScene = (intValue == 0 ? false : true);
+							ChartboostEnabledInGameScene = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("pack1Free", StringComparison.OrdinalIgnoreCase))
@@ -196,7 +196,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							LevelPack1Free = (intValue == 0 ? false : true);
+							LevelPack1Free = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("pack2Free", StringComparison.OrdinalIgnoreCase))
@@ -204,7 +204,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							LevelPack2Free = (intValue == 0 ? false : true);
+							LevelPack2Free = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("pack3Free", StringComparison.OrdinalIgnoreCase))
@@ -212,7 +212,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							LevelPack3Free = (intValue == 0 ? false : true);
+							LevelPack3Free = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("multiPack0Free", StringComparison.OrdinalIgnoreCase))
@@ -220,7 +220,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							MultiballLevelPack0Free = (intValue == 0 ? false : true);
+							MultiballLevelPack0Free = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("bfStartNum", StringComparison.OrdinalIgnoreCase))
@@ -246,7 +246,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							BallFreezeForRatingOn = (intValue == 0 ? false : true);
+							BallFreezeForRatingOn = intValue != 0;
 						}
 					}
 					else if (settingKey.Equals("csAdOn", StringComparison.OrdinalIgnoreCase))
@@ -254,7 +254,7 @@ public class ServerConfigs : MonoBehaviour
 						int intValue = 0;
 						if (int.TryParse(settingValue, out intValue))
 						{
-							ForceColdStartAdsOn = (intValue == 0 ? false : true);
+							ForceColdStartAdsOn = intValue != 0;
 						}
 					}
 				}
@@ -312,10 +312,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_PlayHavenEnabledInMenuScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_PlayHavenEnabledInMenuScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_PlayHavenEnabledInMenuScene") != 0;
 			}
 			else
 			{
@@ -325,8 +322,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_PlayHavenEnabledInMenuScene", intValue);
+			PlayerPrefs.SetInt("SC_PlayHavenEnabledInMenuScene", value ? 1 : 0);
 		}
 	}
 	
@@ -336,10 +332,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_PlayHavenEnabledInGameScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_PlayHavenEnabledInGameScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_PlayHavenEnabledInGameScene") != 0;
 			}
 			else
 			{
@@ -348,8 +341,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_PlayHavenEnabledInGameScene", intValue);
+			PlayerPrefs.SetInt("SC_PlayHavenEnabledInGameScene", value ? 1 : 0);
 		}
 	}
 	
@@ -359,10 +351,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_AdMobPopupEnabledInMenuScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_AdMobPopupEnabledInMenuScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_AdMobPopupEnabledInMenuScene") != 0;
 			}
 			else
 			{
@@ -371,8 +360,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_AdMobPopupEnabledInMenuScene", intValue);
+			PlayerPrefs.SetInt("SC_AdMobPopupEnabledInMenuScene", value ? 1 : 0);
 		}
 	}
 	
@@ -384,10 +372,7 @@ public class ServerConfigs : MonoBehaviour
 			// already saved on devices will be lost.
 			if (PlayerPrefs.HasKey("SC_AdMobPopupInGameScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_AdMobPopupInGameScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_AdMobPopupInGameScene") != 0;
 			}
 			else
 			{
@@ -396,8 +381,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_AdMobPopupInGameScene", intValue);
+			PlayerPrefs.SetInt("SC_AdMobPopupInGameScene", value ? 1 : 0);
 		}
 	}
 	
@@ -407,10 +391,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_ChartboostEnabledInMenuScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_ChartboostEnabledInMenuScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_ChartboostEnabledInMenuScene") != 0;
 			}
 			else
 			{
@@ -419,8 +400,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_ChartboostEnabledInMenuScene", intValue);
+			PlayerPrefs.SetInt("SC_ChartboostEnabledInMenuScene", value ? 1 : 0);
 		}
 	}
 	
@@ -430,10 +410,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_ChartboostEnabledInGameScene"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_ChartboostEnabledInGameScene");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_ChartboostEnabledInGameScene") != 0;
 			}
 			else
 			{
@@ -442,8 +419,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_ChartboostEnabledInGameScene", intValue);
+			PlayerPrefs.SetInt("SC_ChartboostEnabledInGameScene", value ? 1 : 0);
 		}
 	}
 
@@ -516,10 +492,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_LevelPack1Free"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_LevelPack1Free");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_LevelPack1Free") != 0;
 			}
 			else
 			{
@@ -529,8 +502,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_LevelPack1Free", intValue);
+			PlayerPrefs.SetInt("SC_LevelPack1Free", value ? 1 : 0);
 		}
 	}
 	
@@ -540,10 +512,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_LevelPack2Free"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_LevelPack2Free");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_LevelPack2Free") != 0;
 			}
 			else
 			{
@@ -552,8 +521,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_LevelPack2Free", intValue);
+			PlayerPrefs.SetInt("SC_LevelPack2Free", value ? 1 : 0);
 		}
 	}
 	
@@ -563,10 +531,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_LevelPack3Free"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_LevelPack3Free");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_LevelPack3Free") != 0;
 			}
 			else
 			{
@@ -575,8 +540,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_LevelPack3Free", intValue);
+			PlayerPrefs.SetInt("SC_LevelPack3Free", value ? 1 : 0);
 		}
 	}
 	
@@ -586,10 +550,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_MultiballLevelPack0Free"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_MultiballLevelPack0Free");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_MultiballLevelPack0Free") != 0;
 			}
 			else
 			{
@@ -598,8 +559,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_MultiballLevelPack0Free", intValue);
+			PlayerPrefs.SetInt("SC_MultiballLevelPack0Free", value ? 1 : 0);
 		}
 	}
 	
@@ -609,10 +569,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_BallFreezeForRatingOn"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_BallFreezeForRatingOn");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_BallFreezeForRatingOn") != 0;
 			}
 			else
 			{
@@ -621,8 +578,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_BallFreezeForRatingOn", intValue);
+			PlayerPrefs.SetInt("SC_BallFreezeForRatingOn", value ? 1 : 0);
 		}
 	}
 
@@ -632,10 +588,7 @@ public class ServerConfigs : MonoBehaviour
 		{
 			if (PlayerPrefs.HasKey("SC_ForceColdStartAdsOn"))
 			{
-				int intValue = PlayerPrefs.GetInt("SC_ForceColdStartAdsOn");
-				bool boolValue = (intValue == 0 ? false : true);
-				
-				return boolValue;
+				return PlayerPrefs.GetInt("SC_ForceColdStartAdsOn") != 0;
 			}
 			else
 			{
@@ -644,8 +597,7 @@ public class ServerConfigs : MonoBehaviour
 		}
 		private set
 		{
-			int intValue = value ? 1 : 0;
-			PlayerPrefs.SetInt("SC_ForceColdStartAdsOn", intValue);
+			PlayerPrefs.SetInt("SC_ForceColdStartAdsOn", value ? 1 : 0);
 		}
 	}
 }
