@@ -2808,7 +2808,7 @@ public class Gameplay : MonoBehaviour {
 		
 		try {
 			Upsight.trackInAppPurchase(purchase.productId, 1 /*amount*/, 
-			    (UpsightAndroidPurchaseResolution)1 /*resolution*/,
+			    UpsightAndroidPurchaseResolution.GooglePlay,
 			    0.0 /*pricePaid*/, purchase.orderId /*transactionId*/, purchase.signature);
 		}catch{}
 		

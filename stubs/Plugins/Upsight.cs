@@ -5,7 +5,6 @@ using System;
 
 public enum UpsightAndroidPurchaseResolution
 {
-	Buy,
 	GooglePlay
 }
 
