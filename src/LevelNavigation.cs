@@ -518,12 +518,12 @@ public class LevelNavigation : MonoBehaviour
 
         string signature = purchase.signature;
 
-        int priceInCents = 1;
+        int amount = 1;
 
         double dollars = 0.0;
         try
         {
-            Upsight.trackInAppPurchase(purchase.productId, priceInCents, UpsightAndroidPurchaseResolution.GooglePlay, dollars,  purchase.orderId, purchase.signature);                                    
+            Upsight.trackInAppPurchase(purchase.productId, amount, UpsightAndroidPurchaseResolution.GooglePlay, dollars,  purchase.orderId, purchase.signature);                                    
         }
         catch
         {
