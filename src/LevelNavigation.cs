@@ -742,13 +742,13 @@ public class LevelNavigation : MonoBehaviour
                     levelSelectButtonTexts[levelButtonIndex] = (Transform)Instantiate(levelNumberMaster, vertPos, levelNumberMaster.rotation);                        
                 }
 
-                int lN = SelectedPageLevelNumber(levelButtonIndex + 1);
-                if (lN > GlobalSettings.PLAYER_LEVEL_MAX) { // lock level buttons                    
+                int levelNumber = SelectedPageLevelNumber(levelButtonIndex + 1);
+                if (levelNumber > GlobalSettings.PLAYER_LEVEL_MAX) { // lock level buttons                    
                     levelSelectButtons[levelButtonIndex].transform.renderer.sharedMaterial = padlockLevelMaterial;
                     levelSelectButtonTexts[levelButtonIndex].GetComponent<TextMesh>().text = string.Empty;
                 } else {
                     levelSelectButtons[levelButtonIndex].transform.renderer.sharedMaterial = levelMaterial;
-                    levelSelectButtonTexts[levelButtonIndex].GetComponent<TextMesh>().text = lN.ToString();
+                    levelSelectButtonTexts[levelButtonIndex].GetComponent<TextMesh>().text = levelNumber.ToString();
                 }
 
                 if (!createOnce) {
@@ -756,7 +756,7 @@ public class LevelNavigation : MonoBehaviour
                     starsRating[levelButtonIndex] = (Transform)Instantiate(levelStarsMaster, starPos, levelStarsMaster.rotation);
                 }
 
-                Score playerScore = PlayerScore.GetScore(GlobalSettings.LEVEL_PACK_SELECTED, lN);
+                Score playerScore = PlayerScore.GetScore(GlobalSettings.LEVEL_PACK_SELECTED, levelNumber);
                 starsRating[levelButtonIndex].renderer.sharedMaterial = levelStarsClearMaterial;
                 if (playerScore != null) {
                     if (playerScore.StarRating == 1) {
@@ -783,10 +783,10 @@ public class LevelNavigation : MonoBehaviour
         int maxLevelNumber = GlobalSettings.LEVELS_PER_PAGE; // the number of level buttons on screen
         for (int levelButtonIndex = 0; levelButtonIndex < maxLevelNumber; levelButtonIndex++) {
             if (Helpers.CheckButtonHit(levelSelectButtons[levelButtonIndex])) {
-                int lN = SelectedPageLevelNumber(levelButtonIndex + 1);
-                if (lN <= GlobalSettings.PLAYER_LEVEL_MAX) {
+                int levelNumber = SelectedPageLevelNumber(levelButtonIndex + 1);
+                if (levelNumber <= GlobalSettings.PLAYER_LEVEL_MAX) {
                     ButtonClickSwapMaterial(levelSelectButtons[levelButtonIndex].gameObject, levelButtonPressedMaterial);
-                    GlobalSettings.PLAYER_LEVEL_CURRENT = lN;
+                    GlobalSettings.PLAYER_LEVEL_CURRENT = levelNumber;
                     return true;
                 }
                 else {

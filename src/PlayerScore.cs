@@ -112,10 +112,10 @@ public class PlayerScore
 	        var levels = data.Split('|');
 			foreach (var l in levels)
 			{
-	            var kys = l.Split(',');
+	            var fields = l.Split(',');
 				// A field without '=' or a repeated name throws here; ToDictionary never returns
 				// null.
-				var d = kys.Select(x=>x.Split('=')).ToDictionary(y=>y[0], y=>y[1]);
+				var d = fields.Select(x=>x.Split('=')).ToDictionary(y=>y[0], y=>y[1]);
 
 				if (d == null)
 				{
