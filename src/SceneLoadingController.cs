@@ -16,15 +16,15 @@ public class SceneLoadingController : MonoBehaviour {
 
         if (Helpers.CurrentScene == Scene.MainMenu)
         {
-            Application.LoadLevel(1);
+            Application.LoadLevel(Helpers.SCENE_MAIN_MENU);
         }
         if (Helpers.CurrentScene == Scene.LevelSelect)
         {
-            Application.LoadLevel(1);
+            Application.LoadLevel(Helpers.SCENE_LEVEL_SELECT);
         }
         if (Helpers.CurrentScene == Scene.GamePlay)
         {
-	        Application.LoadLevel(2);
+	        Application.LoadLevel(Helpers.SCENE_GAMEPLAY);
         }
 	}
 

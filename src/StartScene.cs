@@ -41,7 +41,7 @@ public class StartScene : MonoBehaviour {
         if (splashTimer > splashDelay)
         {
             AdHelper.ReEnableIntersitialAds();
-            Application.LoadLevel(1);
+            Application.LoadLevel(Helpers.SCENE_MAIN_MENU);
         }
 		
     }
