@@ -268,7 +268,7 @@ public class GlobalSettings
     {
         // Counts only in pack 0 beyond level 5, and only while the tip has been shown fewer than 2
         // times.
-        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT > 5 && PlayerPrefs.GetInt("TIP_MOVE_BALL_SHOWN_COUNT", 0) < 2)
+        if (GlobalSettings.LEVEL_PACK_SELECTED == GlobalSettings.LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT > 5 && PlayerPrefs.GetInt("TIP_MOVE_BALL_SHOWN_COUNT", 0) < 2)
         {
             _moveTileTipDeathCount++;
         }
@@ -280,7 +280,7 @@ public class GlobalSettings
     /// </summary>
     public static bool ShowMoveTileWithBallTip()
     {
-        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
+        if (GlobalSettings.LEVEL_PACK_SELECTED == GlobalSettings.LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
         {
             PlayerPrefs.SetInt("MOVE_BALL", 1);
             return true;
@@ -300,7 +300,7 @@ public class GlobalSettings
     /// </summary>
     public static bool ShowMoveTileWithBallTipCheckOnly()
     {
-        if (GlobalSettings.LEVEL_PACK_SELECTED == LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
+        if (GlobalSettings.LEVEL_PACK_SELECTED == GlobalSettings.LEVEL_PACK_0 && GlobalSettings.PLAYER_LEVEL_CURRENT == 5 && !PlayerPrefs.HasKey("MOVE_BALL"))
         {
             return true;
         }
